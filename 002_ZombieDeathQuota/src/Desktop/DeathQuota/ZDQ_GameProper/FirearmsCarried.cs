@@ -1,0 +1,14 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+
+
+namespace ZombieDeathQuota
+{
+    public class FirearmsCarried
+    {
+        public FirearmsCarried()
+        {
+        }
+    }
+}

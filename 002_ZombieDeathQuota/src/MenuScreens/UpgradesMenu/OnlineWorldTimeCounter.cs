@@ -1,0 +1,11 @@
+using Microsoft.Xna.Framework;
+
+namespace ZombieDeathQuota
+{
+    public class OnlineWorldTimeCounter
+    {
+        public OnlineWorldTimeCounter()
+        {
+        }
+    }
+}

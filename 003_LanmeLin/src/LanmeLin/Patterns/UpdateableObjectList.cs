@@ -1,0 +1,13 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+
+namespace LanmeLin.Patterns
+{
+    class UpdateableObjectList
+    {
+        public UpdateableObjectList()
+        {
+        }
+    }
+}
