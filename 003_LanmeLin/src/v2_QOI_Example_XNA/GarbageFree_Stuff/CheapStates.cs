@@ -1,0 +1,13 @@
+namespace LanmeLin
+{
+    /// <summary>
+    /// The bands a value falls into, as sorted by FakeInterface_CheapStateSorter.
+    /// </summary>
+    public enum CheapStates
+    {
+        state_A,
+        state_B,
+        state_C,
+        NotSet,
+    }
+}
