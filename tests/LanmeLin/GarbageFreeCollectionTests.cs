@@ -152,8 +152,9 @@ namespace ZombieDeathQuota.Tests.LanmeLin
 
             Assert.False(bag.Remove(-1, out removed));
             Assert.False(bag.Remove(4, out removed));
+            Assert.False(bag.Remove(2, out removed));                  // past the items, within the capacity
             Assert.Equal(0, removed);
-            Assert.Equal(2, bag.Count);
+            Assert.Equal(new[] { 10, 40 }, bag.Items());
         }
 
         [Fact]

@@ -49,7 +49,7 @@ namespace LanmeLin.GarbageFree
         public bool RemoveItem(int index, out int rItem)
         {
             // If index out of bounds, exit.
-            if (index < 0 || index >= list.Length) { rItem = 0; return false; }
+            if (index < 0 || index >= iNextFree) { rItem = 0; return false; }
             // Copy item to reference parameter 'rItem'.
             rItem = list[index];
             // Remove.
