@@ -7,7 +7,7 @@ using ZombieDeathQuota;
 
 namespace GameStateManagement
 {
-    internal class PlayerIndexEventArgs : EventArgs
+    public class PlayerIndexEventArgs : EventArgs
 	{
 		PlayerIndex playerIndex;
 		public PlayerIndexEventArgs(PlayerIndex playerIndex)

@@ -537,7 +537,7 @@ namespace GameStateManagement
             World.delaPlayer1.SetPlayerSkin(this.player1Character.GetCurrentlySelectedCharacter());
             World.ericPlayer2.SetPlayerSkin(this.player2Character.GetCurrentlySelectedCharacter());
 
-            GameType game_type = (OnlineMultiplayerManager.AreTwoLocalPlayersInTheSession()) ? GameType.MultiplayerOnline : GameType.SinglePlayer;
+            GameType game_type = (OnlineMultiplayerManager.AreTwoLocalPlayersInTheSession()) ? GameType.TwoPlayer : GameType.SinglePlayer;
 
             LoadingScreen.Load(ScreenManager, true, player_index, new OnlineGameplayScreen(game_type));
         }

@@ -474,7 +474,7 @@ namespace ZombieDeathQuota
             }
 
             Ray fwdRay = new Ray(this.position, ray_dir);
-            CubeRayIntersectionInfo testResult;
+            CDSnappingCollision testResult;
 
             range -= 0.5f;
 

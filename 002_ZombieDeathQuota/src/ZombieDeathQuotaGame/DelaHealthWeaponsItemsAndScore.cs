@@ -924,7 +924,7 @@ namespace ZombieDeathQuota
 
         private BloodHazeRenderer GetParentsBloodHazeRenderer()
         {
-            if (parentPlayer.playerNameAndView == PlayersByName.Dela1PelneniaCamera)
+            if (parentPlayer.playerNameAndView == SplitscreenPlayer.One_LHS_Della)
             {
                 return Renderer.bloodHazeRenderer; 
             }

@@ -110,7 +110,7 @@ namespace GameStateManagement
                 ZombieDeathQuota.PlayerOptionsByIndex.SetRumbleState(ControllingPlayer, rumbleOn);
                 ZombieDeathQuota.PlayerOptionsByIndex.SetUpisUp(ControllingPlayer, lookTypeSetting_UpIsUp);
              
-                ZombieDeathQuota.PlayerOptionsByIndex.SetSensitivity(ControllingPlayer, ((ZombieDeathQuota.JoypadSensitivity)lookSensitivitySetting));
+                ZombieDeathQuota.PlayerOptionsByIndex.SetSensitivity(ControllingPlayer, ((JoypadSensitivity)lookSensitivitySetting));
 
 
                 //hack hack hack hack
@@ -202,9 +202,9 @@ namespace GameStateManagement
         {
 
             //check settings changed and save
-            if (ZombieDeathQuota.PlayerBadgesLevelsScoringAndSettings.HaveUserSettingsChangedFromOptionSettings(lookTypeSetting_UpIsUp, rumbleOn, (ZombieDeathQuota.JoypadSensitivity)lookSensitivitySetting) == true)
+            if (ZombieDeathQuota.PlayerBadgesLevelsScoringAndSettings.HaveUserSettingsChangedFromOptionSettings(lookTypeSetting_UpIsUp, rumbleOn, (JoypadSensitivity)lookSensitivitySetting) == true)
             {
-                ZombieDeathQuota.PlayerBadgesLevelsScoringAndSettings.SetUserSettingsFromOptionSettings(lookTypeSetting_UpIsUp, rumbleOn, (ZombieDeathQuota.JoypadSensitivity)lookSensitivitySetting);
+                ZombieDeathQuota.PlayerBadgesLevelsScoringAndSettings.SetUserSettingsFromOptionSettings(lookTypeSetting_UpIsUp, rumbleOn, (JoypadSensitivity)lookSensitivitySetting);
 
             }
 
@@ -223,9 +223,9 @@ namespace GameStateManagement
         {
 
             //check settings changed and save
-            if (ZombieDeathQuota.PlayerBadgesLevelsScoringAndSettings.HaveUserSettingsChangedFromOptionSettings(lookTypeSetting_UpIsUp, rumbleOn, (ZombieDeathQuota.JoypadSensitivity)lookSensitivitySetting) == true)
+            if (ZombieDeathQuota.PlayerBadgesLevelsScoringAndSettings.HaveUserSettingsChangedFromOptionSettings(lookTypeSetting_UpIsUp, rumbleOn, (JoypadSensitivity)lookSensitivitySetting) == true)
             {
-                ZombieDeathQuota.PlayerBadgesLevelsScoringAndSettings.SetUserSettingsFromOptionSettings(lookTypeSetting_UpIsUp, rumbleOn, (ZombieDeathQuota.JoypadSensitivity)lookSensitivitySetting);
+                ZombieDeathQuota.PlayerBadgesLevelsScoringAndSettings.SetUserSettingsFromOptionSettings(lookTypeSetting_UpIsUp, rumbleOn, (JoypadSensitivity)lookSensitivitySetting);
 
             }
 

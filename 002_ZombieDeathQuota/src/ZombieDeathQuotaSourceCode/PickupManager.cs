@@ -353,8 +353,9 @@ namespace ZombieDeathQuota
         {
         }
 
-        public static void IsInMultiplayerMode()
+        public static bool IsInMultiplayerMode()
         {
+            return World.IsTwoPlayerGame();
         }
 
 

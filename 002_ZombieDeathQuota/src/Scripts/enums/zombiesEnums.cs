@@ -16,6 +16,7 @@ namespace ZombieDeathQuota
 
         //ghost dog stuff
         Crawling, Crawling_ReachExplode, Sitting, SittingAttack, Taunt,
+        Walking, Jumping,
 
     }
     public enum ZombieLevelBlockTypeLookup : byte
@@ -59,5 +60,6 @@ namespace ZombieDeathQuota
 
         //other bit flags
         RemovablePickupItem = 0b0100_0000,
+        PickupItem = RemovablePickupItem,
     }
 }

@@ -1065,7 +1065,7 @@ namespace ZombieDeathQuota
                 {
                     if (full_lastCube)
                     {
-                        dog_spawn_pos = new CanvasInt3(_x: iX, _y: dogYDepth, _z: iZ).GetCenteOfCubeVec3();
+                        dog_spawn_pos = new CanvasInt3(iX, dogYDepth, iZ).GetCenteOfCubeVec3();
                         dog_spawn_pos.Y = dog_spawn_pos.Y - 0.5f;
 
                         light_at_spawn_pos = this.GetAmbientLightTransferAmount(iX, dogYDepth, iZ);
@@ -1107,7 +1107,7 @@ namespace ZombieDeathQuota
                 {
                     if (full_lastCube)
                     {
-                        robot_teleport_pos = new CanvasInt3(_x: iX, _y: dogYDepth, _z: iZ).GetCenteOfCubeVec3();
+                        robot_teleport_pos = new CanvasInt3(iX, dogYDepth, iZ).GetCenteOfCubeVec3();
                         robot_teleport_pos.Y = robot_teleport_pos.Y - 0.5f;
 
                         return true;

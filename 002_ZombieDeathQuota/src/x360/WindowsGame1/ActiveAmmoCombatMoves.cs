@@ -70,7 +70,8 @@ namespace ZombieDeathQuota
 			{
 				Vector3 dela_hitdirection = zombie_pos - World.delaPlayer1.GetPosition();
 				dela_hitdirection.Y = 0;
-				GeneralMathsHelpers.SafeNormalize(ref dela_hitdirection, out push_punch_dir);
+				GeneralMathsHelpers.SafeNormalize(ref dela_hitdirection);
+				push_punch_dir = dela_hitdirection;
 			}
 			return bDoesHitBoxAffectZombie;
 

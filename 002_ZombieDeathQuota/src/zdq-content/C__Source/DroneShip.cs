@@ -219,7 +219,7 @@ namespace ZombieDeathQuota
                 pos *= distance;
                 r.Direction = pos;
 
-                HitReturnStructCube hrs = World.Cubes.CD_CastRay(ref r, 0.1f, distancefinal);
+                CDSnappingCollision hrs = World.Cubes.CD_CastRay(ref r, 0.1f, distancefinal);
 
                 if (hrs.haveValidSelectedCube == true)
                 {
@@ -515,7 +515,7 @@ namespace ZombieDeathQuota
 
         private void Scoreboard_IncrementDeaths()
         {
-            Player p = World.GetWorldPlayer(attributeDeathToo);
+            Dela p = World.GetWorldPlayer(attributeDeathToo);
             if (casueOfDeath == ActiveAmmoName.Grenade)
             {
                 p.healthWeaponsAndItems.Stats_ZombiesGrenadeDeathsIncreaseCounter();

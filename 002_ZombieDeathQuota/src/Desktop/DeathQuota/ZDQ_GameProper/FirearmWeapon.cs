@@ -243,7 +243,7 @@ namespace ZombieDeathQuota
 
         public bool FireWeapon_GrenadeLauncher(Dela player_name, Ray shot_ray, bool restart_repeating_firearm, int num_grenades)
         {
-            ActiveAmmo ammo = (player_name.playerNameAndView == PlayerNameAndViewPoint.View1) ? World.activeAmmo : World.activeAmmo_Player2;
+            ActiveAmmo ammo = (player_name.playerNameAndView == SplitscreenPlayer.One_LHS_Della) ? World.activeAmmo : World.activeAmmo_Player2;
 
             // If this is a rapid fire weapon, we started firing before the recoil ended, then we need to allow rapid fire
             bool allow_rapid_fire_even_though_we_are_still_in_recoil_mode = (recoilCounter > recoilCanFireAgainDuration) && (weaponState == WeaponState.Recoil);
@@ -281,7 +281,7 @@ namespace ZombieDeathQuota
 
         public void FireWeapon(Dela player_name, Ray shot_ray, bool restart_repeating_firearm)
         {
-            ActiveAmmo ammo = (player_name.playerNameAndView == PlayerNameAndViewPoint.View1) ? World.activeAmmo : World.activeAmmo_Player2;
+            ActiveAmmo ammo = (player_name.playerNameAndView == SplitscreenPlayer.One_LHS_Della) ? World.activeAmmo : World.activeAmmo_Player2;
 
             this.isFireButtonHeldDown = true;
 
@@ -364,7 +364,7 @@ namespace ZombieDeathQuota
 
         public void FireWeapon_OnlinePlayer(Dela player_name, Ray shot_ray, bool restart_repeating_firearm)
         {
-            ActiveAmmo ammo = (player_name.playerNameAndView == PlayerNameAndViewPoint.View1) ? World.activeAmmo : World.activeAmmo_Player2;
+            ActiveAmmo ammo = (player_name.playerNameAndView == SplitscreenPlayer.One_LHS_Della) ? World.activeAmmo : World.activeAmmo_Player2;
 
             this.isFireButtonHeldDown = true;
 

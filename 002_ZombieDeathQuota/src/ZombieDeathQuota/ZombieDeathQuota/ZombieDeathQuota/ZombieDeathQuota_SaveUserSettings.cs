@@ -430,7 +430,7 @@ namespace ZombieDeathQuota
         public void ReceiveParseCompletedLevelStats(GameType game_type, int nkills, int nkills_headshots, int nkills_burnttodeath, int nkills_blownup, int n_collected, int healthlost,
             int accuracy, bool gold_standard)
         {
-            if (game_type == GameType.Singleplayer_1)
+            if (game_type == GameType.SinglePlayer)
             {
                 levelFinished_Silver = true; // bad given the params var names
 

@@ -434,7 +434,7 @@ namespace ZombieDeathQuota
             {
                 if (networkSession.AllGamers.Count > 0)
                 {
-                    PlayerIndex player_index = GameStateManagement.ScreenManager.Input_HACK_Player1.controllingPlayerIndex;
+                    PlayerIndex player_index = (PlayerIndex)GameStateManagement.ScreenManager.Input_HACK_Player1.controllingPlayerIndex;
 
                     for (int i = 0; i < networkSession.AllGamers.Count; ++i)
                     {
