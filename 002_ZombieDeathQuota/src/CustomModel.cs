@@ -10,7 +10,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
-using RendavanXnaFramework3.Model;
 
 namespace ZombieDeathQuota
 {

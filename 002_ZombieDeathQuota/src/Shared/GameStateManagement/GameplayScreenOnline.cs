@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using ZombieDeathQuota;
-using RendavanXNAPatternsV4;
 using LanmeLin;
 
 namespace GameStateManagement

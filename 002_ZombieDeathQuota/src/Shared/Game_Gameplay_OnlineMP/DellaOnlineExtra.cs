@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using LanmeLin;
 using Microsoft.Xna.Framework.Graphics;
-using RendavanXNAPatternsV4;
 using GameStateManagement;
 
 namespace ZombieDeathQuota

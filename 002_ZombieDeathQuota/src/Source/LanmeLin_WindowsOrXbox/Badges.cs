@@ -1,6 +1,5 @@
 using System;
 using LanmeLin;
-using RendavanXNAPatterns_HelperDataTypes;
 using Microsoft.Xna.Framework;
 
 namespace ZombieDeathQuota

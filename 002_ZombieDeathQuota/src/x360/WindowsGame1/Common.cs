@@ -6,16 +6,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
 using LanmeLin;
-using LanmeLin.Effects;
-using LanmeLin.Textures;
-using LanmeLin.Textures.Scrollers;
-using LanmeLin.Input;
-using LanmeLin.ModelHandling.Skinned;
-using LanmeLin.Multiplayer;
-using LanmeLin.UI;
-using LanmeLin.UI.Animations;
-using LanmeLin.UI.SimpleAnimatedObjects;
-using ZDQPipelineHelpers;
 
 namespace ZombieDeathQuota
 {

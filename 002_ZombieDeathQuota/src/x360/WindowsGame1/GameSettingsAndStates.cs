@@ -7,10 +7,8 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Storage;
 
 using LanmeLin;
-using LanmeLin.Multiplayer;
 
 
 namespace ZombieDeathQuota

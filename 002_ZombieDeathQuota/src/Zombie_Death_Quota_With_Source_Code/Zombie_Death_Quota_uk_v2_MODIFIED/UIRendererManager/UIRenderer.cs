@@ -1,9 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using RendavanXNAFramework.LowLevelGraphics.TwoD;
 using System;
-using RendavanXNAFramework.LowLevelGraphics.ModelData;
-using RendavanXNAFramework.CollisionSystems;
 
 namespace ZombieDeathQuota
 {

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using LanmeLin;
-using LanmeLin.Spline;
 using ZDQContentPipelineFiles;
 
 namespace ZombieDeathQuota

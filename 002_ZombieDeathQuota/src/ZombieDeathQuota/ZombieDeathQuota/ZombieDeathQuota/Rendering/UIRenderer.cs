@@ -3,11 +3,9 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Audio;
 using LanmeLin;
 using LanmeLin.GarbageFree;
-using EddsXNAPatternsV4;
 using Microsoft.Xna.Framework.Media;
 
 namespace ZombieDeathQuota

@@ -2,7 +2,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
-using EddsXNAPatternsV4;
  
 using LanmeLin;
 using GameStateManagement; // stopwatch
