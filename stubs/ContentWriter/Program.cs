@@ -12,6 +12,7 @@ namespace ContentWriter
 		{
 			string contentDir = args.Length > 0 ? args[0] : "Content";
 			Directory.CreateDirectory(contentDir);
+			Xact.Write(contentDir);
 			return 0;
 		}
 	}
