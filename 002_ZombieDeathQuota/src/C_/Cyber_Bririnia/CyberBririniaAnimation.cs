@@ -1,0 +1,12 @@
+namespace ZombieDeathQuota
+{
+    /// <summary>
+    /// The dog Bririnia's animations.
+    /// </summary>
+    public enum CyberBririniaAnimation
+    {
+        Idle,
+        Wait,
+        Howl,
+    }
+}
