@@ -16,7 +16,7 @@ namespace ZombieDeathQuota
 
         //ghost dog stuff
         Crawling, Crawling_ReachExplode, Sitting, SittingAttack, Taunt,
-        Walking, Jumping,
+        Walking = InitialState_Wandering, Jumping = InitialState_Wandering,
 
     }
     public enum ZombieLevelBlockTypeLookup : byte
