@@ -3,6 +3,8 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
+using Video = Microsoft.Xna.Framework.Media.StandIn.Video;
+using VideoPlayer = Microsoft.Xna.Framework.Media.StandIn.VideoPlayer;
 using Microsoft.Xna.Framework.Content;
 using RendavanXNAFramework;
 

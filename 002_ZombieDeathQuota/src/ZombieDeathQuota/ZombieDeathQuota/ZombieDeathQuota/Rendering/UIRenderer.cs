@@ -8,7 +8,7 @@ using Microsoft.Xna.Framework.Audio;
 using LanmeLin;
 using LanmeLin.GarbageFree;
 using EddsXNAPatternsV4;
-using Microsoft.Xna.Framework.Media;
+using Microsoft.Xna.Framework.Media.StandIn;
 
 namespace ZombieDeathQuota
 {
