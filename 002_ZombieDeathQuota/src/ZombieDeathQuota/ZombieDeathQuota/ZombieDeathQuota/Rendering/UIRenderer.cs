@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Audio;
 using LanmeLin;
 using LanmeLin.GarbageFree;
-using Microsoft.Xna.Framework.Media;
+using Microsoft.Xna.Framework.Media.StandIn;
 
 namespace ZombieDeathQuota
 {
