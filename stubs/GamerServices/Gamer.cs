@@ -24,6 +24,9 @@ namespace Microsoft.Xna.Framework.GamerServices
 
 		public bool IsDisposed { get; internal set; }
 
+		/// <summary>Whatever the game keeps with the gamer (its SessionMember).</summary>
+		public object Tag { get; set; }
+
 		/// <summary>The profiles of the pads connected now (GamePad.GetState(pad).IsConnected); the same object each time for a pad.</summary>
 		public static SignedInGamerCollection SignedInGamers
 		{

@@ -28,6 +28,27 @@ namespace Microsoft.Xna.Framework.Net
 
 		public bool HasLeftSession { get; internal set; }
 
+		public bool IsHost
+		{
+			get { return Shared.View.IsHostGamer(Shared); }
+		}
+
+		/// <summary>There is no voice chat here: nobody has a headset, talks or is muted.</summary>
+		public bool HasVoice
+		{
+			get { return false; }
+		}
+
+		public bool IsTalking
+		{
+			get { return false; }
+		}
+
+		public bool IsMutedByLocalUser
+		{
+			get { return false; }
+		}
+
 		/// <summary>The machine (view) this gamer joined through.</summary>
 		public NetworkMachine Machine
 		{
@@ -42,6 +63,11 @@ namespace Microsoft.Xna.Framework.Net
 		internal LocalNetworkGamer(SharedGamer shared)
 			: base(shared)
 		{
+		}
+
+		public SignedInGamer SignedInGamer
+		{
+			get { return Shared.SignedInGamer; }
 		}
 
 		public bool IsDataAvailable

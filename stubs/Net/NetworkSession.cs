@@ -70,6 +70,11 @@ namespace Microsoft.Xna.Framework.Net
 
 		public bool IsDisposed { get; private set; }
 
+		internal bool IsHostGamer(SharedGamer gamer)
+		{
+			return shared.Host == gamer;
+		}
+
 		/// <summary>Kept but without effect: the host leaving ends the session.</summary>
 		public bool AllowHostMigration { get; set; }
 
