@@ -648,7 +648,12 @@ namespace ZombieDeathQuota
 
         public static bool AwardBadge_BadgeName(BadgeName badge)
         {
-            return false;
+            if (!savedSettings.BadgeAwarded_CheckHasNotAlreadyBeenAwarded(badge))
+            {
+                return false;
+            }
+            AwardBadge_CheckForMultiBadgeAwards();
+            return true;
         }
 
         static void AwardBadge_CheckForMultiBadgeAwards()
@@ -820,11 +825,16 @@ namespace ZombieDeathQuota
 
         internal static void SetUserSettingsFromOptionSettings(bool is_pushup_lookup, bool is_rumble_on, GameStateManagement.JoypadSensitivity joypad_sensitivity)
         {
+            savedSettings.savesUserSettings.isPushupToLookup = is_pushup_lookup;
+            savedSettings.savesUserSettings.rumbleOn = is_rumble_on;
+            savedSettings.savesUserSettings.joypadSensitivity = (int)joypad_sensitivity;
+            SaveFile();
         }
 
         internal static bool HaveUserSettingsChangedFromOptionSettings(bool lookTypeSetting_UpIsUp, bool rumbleOn, GameStateManagement.JoypadSensitivity joypad_sensitivity)
         {
-            return false;
+            PlayerSaves_FileVersionUserSettings user_settings = savedSettings.savesUserSettings;
+            return (user_settings.isPushupToLookup != lookTypeSetting_UpIsUp) || (user_settings.rumbleOn != rumbleOn) || (user_settings.joypadSensitivity != (int)joypad_sensitivity);
         }
 
 
