@@ -12,6 +12,8 @@ namespace ContentWriter
 		{
 			string contentDir = args.Length > 0 ? args[0] : "Content";
 			Directory.CreateDirectory(contentDir);
+			Models.Write(contentDir);
+			Level.Write(contentDir);
 			return 0;
 		}
 	}
