@@ -12,7 +12,18 @@ namespace ContentWriter
 		{
 			string contentDir = args.Length > 0 ? args[0] : "Content";
 			Directory.CreateDirectory(contentDir);
+			Textures.Write(contentDir);
+			Effects.Write(contentDir);
 			return 0;
+		}
+
+		/// <summary>
+		/// Where LanmeLin's assets go: SyvoFenContent beside the Content folder, since every LanmeLin loader resolves
+		/// there (content managers rooted at "" loading "SyvoFenContent\X", or rooted at "SyvoFenContent").
+		/// </summary>
+		public static string SyvoFenDir(string contentDir)
+		{
+			return Path.Combine(Path.GetDirectoryName(Path.TrimEndingDirectorySeparator(Path.GetFullPath(contentDir))), "SyvoFenContent");
 		}
 	}
 }
