@@ -154,7 +154,7 @@ namespace ContentWriter
 				.Box(new Vector3(-0.15f, 0.6f + y, -0.9f), new Vector3(0.15f, 0.9f + y, -0.6f)))),
 			("DroneBolt", false, Parts(Box(-0.05f, -0.05f, -0.2f, 0.05f, 0.05f, 0.2f))),
 			("ManWalk", true, Frames(4, y => Box(-0.3f, y, -0.15f, 0.3f, 1.8f + y, 0.15f))),
-			(Path.Combine("SyvoFenContent", "ParticlePrimitives"), false, Parts(Box(-0.5f, -0.5f, -0.5f, 0.5f, 0.5f, 0.5f),
+			("ParticlePrimitives", false, Parts(Box(-0.5f, -0.5f, -0.5f, 0.5f, 0.5f, 0.5f),
 				new Mesh().Sphere(0.5f, 6, 12, false), new Mesh().Sphere(0.5f, 3, 5, false), Box(-0.2f, -0.5f, -0.2f, 0.2f, 0.5f, 0.2f))),
 		};
 
@@ -169,7 +169,9 @@ namespace ContentWriter
 		{
 			foreach (var (asset, textured, parts) in StockModels)
 			{
-				WriteModel(Path.Combine(contentDir, asset + ".xnb"), null, Path.GetFileName(asset), textured, parts);
+				// LanmeLin's ParticlePrimitives goes where its loaders look, SyvoFenContent beside Content
+				string dir = asset == "ParticlePrimitives" ? Program.SyvoFenDir(contentDir) : contentDir;
+				WriteModel(Path.Combine(dir, asset + ".xnb"), null, asset, textured, parts);
 			}
 			foreach (var (asset, length) in Weapons)
 			{

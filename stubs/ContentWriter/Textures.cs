@@ -23,11 +23,9 @@ namespace ContentWriter
 			// screens: EpilogueScreen, BuySplashScreen, BririniaTheDogScreen, CatalogueScreen
 			("ThankYouForPlaying", 1280, 720), ("BuySplash", 64, 64), ("BririniaScreen", 64, 64), ("CatalogueAdverts", 64, 64),
 			// UIRenderer.LoadAndInitialiseContent: uiWidgetsTex, uiGameplayElementsTex, uiControllerConfigTex,
-			// playerSelectTexture, logoTex, bacteriaTexture
+			// playerSelectTexture, logoTex, and the advert video's one frame
 			("UIWidgets", 512, 512), ("UIGameplayElements", 512, 256), ("UIControllerConfig", 512, 256),
-			("PlayerSelect", 1280, 720), ("Logo", 512, 256), ("Bacteria", 64, 64),
-			// ScreenManager (the game state management sample's name)
-			("blank", 64, 64),
+			("PlayerSelect", 1280, 720), ("Logo", 512, 256), ("AdvertVideo", 428, 240),
 		};
 
 		// LanmeLin's, in SyvoFenContent beside Content: SimpleParticle1 is cut in 4x4 cells, Gradients in 1x16
