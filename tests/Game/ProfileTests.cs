@@ -46,6 +46,9 @@ namespace ZombieDeathQuota.Tests.Game
                 profile.savesLevels[0].attempts_FinishedLevel = 2;
                 profile.savesLevels[0].attempts_Died = 4;
                 profile.savesLevels[5].ReceiveParseCompletedLevelStats(GameType.TwoPlayer, 1, 1, 1, 1, 1, 1, 1, false);
+                profile.savesUserSettings.isPushupToLookup = false;
+                profile.savesUserSettings.joypadSensitivity = 3;
+                profile.savesUserSettings.rumbleOn = true;
                 LoadSaveHelpers.Save_ZombieDeathQuotaFile(profile);
 
                 Assert.Equal(324, new FileInfo(path).Length);              // the format's size
@@ -54,6 +57,8 @@ namespace ZombieDeathQuota.Tests.Game
                 var loaded = new PlayerSavedSettings();
                 LoadSaveHelpers.Load_ZombieDeathQuotaFile(loaded);
                 Assert.Equal(321, loaded.savesBadgesEtc.totalNumZombie_Kills);
+                Assert.Equal((false, 3, true), (loaded.savesUserSettings.isPushupToLookup,
+                    loaded.savesUserSettings.joypadSensitivity, loaded.savesUserSettings.rumbleOn));
                 Assert.Equal(17, loaded.savesBadgesEtc.totalNumZombies_SetAlight);
                 Assert.True(loaded.HasBadgeBeenAwarded(BadgeName.Explorer));
                 Assert.True(loaded.HasBadgeBeenAwarded(BadgeName.UltimateMaster));

@@ -51,11 +51,11 @@ namespace ZombieDeathQuota
             miscData3 = fileStream.ReadInt32();
             miscData4 = fileStream.ReadInt32();
 
-            fileStream.ReadBoolean();
+            isPushupToLookup = fileStream.ReadBoolean();
 
-            fileStream.ReadInt32();
+            joypadSensitivity = fileStream.ReadInt32();
 
-            fileStream.ReadBoolean();
+            rumbleOn = fileStream.ReadBoolean();
         }
 
         public void Save(System.IO.BinaryWriter fileStream)
