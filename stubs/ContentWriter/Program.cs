@@ -17,6 +17,7 @@ namespace ContentWriter
 			Xact.Write(contentDir);
 			Models.Write(contentDir);
 			Level.Write(contentDir);
+			Sounds.Write(contentDir);
 			return 0;
 		}
 

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics;
+using System.IO;
+using System.Xml.Serialization;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
@@ -88,6 +90,7 @@ namespace LanmeLin
 		// -----------------------------------------------------------
 		// Save/load files
 		private static string saveFolderName;
+		private static XmlSerializer variablesSerializer;
 
 
 		// -------------------------------------------------------------------------------------------
@@ -191,8 +194,9 @@ namespace LanmeLin
 		/// <returns></returns>
 		public static bool LoadContent(GameServiceContainer gameServices, string saveDataName)
 		{
-			// Set folder name...
+			// Set folder name, and load the variables saved under it...
 			saveFolderName = saveDataName;
+			Load();
 
 			// Get graphics device etc
 			IGraphicsDeviceService _graphics = (IGraphicsDeviceService)gameServices.GetService(typeof(IGraphicsDeviceService));
@@ -958,6 +962,7 @@ namespace LanmeLin
 						if (keyboardState.IsKeyDown(keysToCheck[i]) == false && oldKeyboardState.IsKeyDown(keysToCheck[i]) == true)
 						{
 							extraCurrentContainerForVariables.HandleUserInput(keysToCheck[i]);
+							Save();
 						}
 					}
 				}
@@ -985,8 +990,21 @@ namespace LanmeLin
 		// -------------------------------------------------------------------------------------------
 		// ----------------- Save / load -------------------------------------------------------
 		// -------------------------------------------------------------------------------------------
+		/// <summary>
+		/// Writes the variables, all but the graphs, to the save file. (On the Xbox, res brought the storage device
+		/// chosen; here the file is in the local application data folder, so res is unused.)
+		/// </summary>
 		public static void SaveFiles2(IAsyncResult res)
 		{
+			List<DebugConsoleVariable> variables = VariablesContainer.GetDuplicateListOfVariables();
+			variables.RemoveAll(v => v.Type == DebugConsoleVariableType.Graph);
+
+			string path = GetSaveFilePath();
+			Directory.CreateDirectory(Path.GetDirectoryName(path));
+			using (Stream stream = File.Create(path))
+			{
+				GetVariablesSerializer().Serialize(stream, variables);
+			}
 		}
 
 
@@ -995,7 +1013,7 @@ namespace LanmeLin
 		/// </summary>
 		public static void Save()
 		{
-
+			SaveFiles2(null);
 		}
 
 		/// <summary>
@@ -1003,7 +1021,45 @@ namespace LanmeLin
 		/// </summary>
 		public static void Load()
 		{
+			string path = GetSaveFilePath();
+			if (File.Exists(path) == false)
+			{
+				return;
+			}
 
+			using (Stream stream = File.OpenRead(path))
+			{
+				foreach (DebugConsoleVariable variable in (List<DebugConsoleVariable>)GetVariablesSerializer().Deserialize(stream))
+				{
+					VariablesContainer.LoadDebugVariable(variable);
+				}
+			}
+		}
+
+		/// <summary>
+		/// The save file: LocalApplicationData/(save name given to LoadContent)/DebugConsoleVariables.xml
+		/// </summary>
+		private static string GetSaveFilePath()
+		{
+			string localAppData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify);
+			return Path.Combine(localAppData, saveFolderName, "DebugConsoleVariables.xml");
+		}
+
+		/// <summary>
+		/// Serializes the variables' public fields, but not their curves (graphs aren't saved).
+		/// </summary>
+		private static XmlSerializer GetVariablesSerializer()
+		{
+			if (variablesSerializer == null)
+			{
+				XmlAttributes ignore = new XmlAttributes();
+				ignore.XmlIgnore = true;
+				XmlAttributeOverrides overrides = new XmlAttributeOverrides();
+				overrides.Add(typeof(DebugConsoleVariable), "curveVariable", ignore);
+				overrides.Add(typeof(DebugConsoleVariable), "curveVariableInitialValue", ignore);
+				variablesSerializer = new XmlSerializer(typeof(List<DebugConsoleVariable>), overrides);
+			}
+			return variablesSerializer;
 		}
 
 

@@ -15,6 +15,8 @@ namespace LanmeLin
     }
     public static void TakeScreenshot(GraphicsDevice dev, string folderName, string fileName)
     {
+      Directory.CreateDirectory(folderName);
+      Save(dev, Path.Combine(folderName, fileName));
     }
 
     private static void Save(GraphicsDevice dev, string str)
@@ -37,7 +39,7 @@ namespace LanmeLin
         tex.SetData<Color>(texPixels);
 
         // Create a file
-        using (Stream fs = File.Open(str, FileMode.OpenOrCreate))
+        using (Stream fs = File.Open(str, FileMode.Create))
         {
           tex.SaveAsPng(fs, width, height);
         }
