@@ -10,20 +10,26 @@ namespace ZombieDeathQuota.Tests.LanmeLin
     using Microsoft.Xna.Framework.Graphics;
     using Microsoft.Xna.Framework.Input;
     using Xunit;
+    using ZombieDeathQuota.Tests.Harness;
 
     /// <summary>
-    /// The debug console through its own API, in a game that does the caller's part. Keys reach it the way a keyboard's
-    /// do: as SDL key events (pushed onto SDL's queue) that MonoGame's loop turns into Keyboard.GetState(). The games
-    /// run on the MonoGame thread, with no X server needed. The console is static, as in a program: each test
-    /// has its own variables (the last in the list, after earlier tests'), saves under its own temporary folder and
-    /// leaves the console closed.
+    /// The debug console through its own API, in the tests' game (one Game a process), with a component doing the
+    /// caller's part. Keys reach it the way a keyboard's do: as SDL key events (pushed onto SDL's queue) that MonoGame's
+    /// loop turns into Keyboard.GetState(). The console is static, as in a program: each test has its own variables
+    /// (the last in the list, after earlier tests'), saves under its own temporary folder and leaves the console closed.
     /// </summary>
-    [Collection("MonoGame")]
+    [Collection(GameCollection.Name)]
     public class DebugConsoleTests : IDisposable
     {
         [DllImport("libSDL2-2.0.so.0")] static extern int SDL_PushEvent(int[] sdlEvent);
 
+        readonly GameHarness harness;
         readonly string saveFolder = Path.Combine(Path.GetTempPath(), "DebugConsoleTests-" + Guid.NewGuid().ToString("N"));
+
+        public DebugConsoleTests(GameHarness harness)
+        {
+            this.harness = harness;
+        }
 
         public void Dispose()
         {
@@ -31,66 +37,76 @@ namespace ZombieDeathQuota.Tests.LanmeLin
         }
 
         /// <summary>
-        /// Loads, updates and draws the console, calls EachFrame (the caller's GetVariable calls) after each
-        /// UpdateConsole, and runs one step of its script a frame; it quits when the script is done.
+        /// The caller's part: updates and draws the console each frame, calls EachFrame (the caller's GetVariable
+        /// calls) after each UpdateConsole, and OnDraw after drawing it.
         /// </summary>
-        sealed class ConsoleGame : Game
+        sealed class ConsoleCaller : DrawableGameComponent
         {
-            readonly string saveFolder;
-            readonly Queue<Action> script = new Queue<Action>();
+            readonly GameHarness harness;
             public Action EachFrame = () => { };
             public Action OnDraw = () => { };
 
-            public ConsoleGame(string saveFolder)
+            ConsoleCaller(GameHarness harness)
+                : base(harness.Game)
             {
-                this.saveFolder = saveFolder;
-                new GraphicsDeviceManager(this);
-                IsFixedTimeStep = false;  // one Update per loop, so each key event is seen
+                this.harness = harness;
+                DrawOrder = int.MaxValue;
             }
 
-            protected override void LoadContent() => DebugConsole.LoadContent(Services, saveFolder);
-
-            protected override void Update(GameTime gameTime)
+            public override void Update(GameTime gameTime)
             {
                 DebugConsole.UpdateConsole(gameTime);
                 EachFrame();
-                if (script.Count == 0) Exit(); else script.Dequeue()();
             }
 
-            protected override void Draw(GameTime gameTime)
+            public override void Draw(GameTime gameTime)
             {
-                GraphicsDevice.Clear(Color.Orange);
                 DebugConsole.Draw();
                 OnDraw();
             }
 
             /// <summary>Presses and releases each key, a frame for each event (the console acts on the release).</summary>
-            public ConsoleGame Press(params Keys[] keys)
+            public ConsoleCaller Press(params Keys[] keys)
             {
                 foreach (Keys key in keys)
                 {
-                    script.Enqueue(() => Push(0x300, key));
-                    script.Enqueue(() => Push(0x301, key));
+                    Push(0x300, key);
+                    harness.Run(1);
+                    Push(0x301, key);
+                    harness.Run(1);
                 }
                 return this;
             }
 
             /// <summary>Down more times than the tests have variables: selects the last one.</summary>
-            public ConsoleGame LastVariable() => Press(Enumerable.Repeat(Keys.Down, 16).ToArray());
+            public ConsoleCaller LastVariable() => Press(Enumerable.Repeat(Keys.Down, 16).ToArray());
 
-            public ConsoleGame Then(Action step)
+            /// <summary>Runs a frame (the caller gets the values), then checks.</summary>
+            public ConsoleCaller Then(Action check)
             {
-                script.Enqueue(step);
+                harness.Run(1);
+                harness.OnGameThread(check);
                 return this;
             }
 
-            /// <summary>Makes a game on the MonoGame thread, lets the test give it its script, runs and disposes it.</summary>
-            public static void Play(string saveFolder, Action<ConsoleGame> setUp) => MonoGameThread.Run(() =>
+            /// <summary>Loads the console under the save name, lets the test play with it, then takes it out of the game.</summary>
+            public static void Play(GameHarness harness, string saveFolder, Action<ConsoleCaller> play)
             {
-                using var game = new ConsoleGame(saveFolder);
-                setUp(game);
-                game.Run();
-            });
+                var caller = new ConsoleCaller(harness);
+                harness.OnGameThread(() =>
+                {
+                    DebugConsole.LoadContent(harness.Game.Services, saveFolder);
+                    harness.Game.Components.Add(caller);
+                });
+                try
+                {
+                    play(caller);
+                }
+                finally
+                {
+                    harness.OnGameThread(() => harness.Game.Components.Remove(caller));
+                }
+            }
 
             // SDL_KEYDOWN (0x300) or SDL_KEYUP: the event's type, its state (pressed or not) and its key code
             static void Push(int type, Keys key)
@@ -119,7 +135,7 @@ namespace ZombieDeathQuota.Tests.LanmeLin
             float speed = 0;
             int lives = 0;
             bool fog = false;
-            ConsoleGame.Play(saveFolder, game =>
+            ConsoleCaller.Play(harness, saveFolder, game =>
             {
                 game.EachFrame = () =>
                 {
@@ -150,7 +166,7 @@ namespace ZombieDeathQuota.Tests.LanmeLin
             DebugConsole.RegisterCommand("First", () => first++);
             DebugConsole.RegisterCommand("Second", () => second++);
 
-            ConsoleGame.Play(saveFolder, game => game
+            ConsoleCaller.Play(harness, saveFolder, game => game
                 .Press(Keys.Enter).Then(() => Assert.Equal((0, 0), (first, second)))
                 // Inactive -> Commands
                 .Press(Keys.RightControl, Keys.Enter).Then(() => Assert.Equal((1, 0), (first, second)))
@@ -176,7 +192,7 @@ namespace ZombieDeathQuota.Tests.LanmeLin
             string saveA = Path.Combine(saveFolder, "A"), saveB = Path.Combine(saveFolder, "B");
 
             // saved under A: 4 and true
-            ConsoleGame.Play(saveA, game =>
+            ConsoleCaller.Play(harness, saveA, game =>
             {
                 game.EachFrame = caller;
                 game.Press(Keys.Space).LastVariable().Press(Keys.Right, Keys.Up, Keys.D4, Keys.Enter, Keys.Space);
@@ -184,7 +200,7 @@ namespace ZombieDeathQuota.Tests.LanmeLin
             Assert.True(File.Exists(Path.Combine(saveA, "DebugConsoleVariables.xml")));
 
             // under B: reverted to the initial values
-            ConsoleGame.Play(saveB, game =>
+            ConsoleCaller.Play(harness, saveB, game =>
             {
                 game.EachFrame = caller;
                 game.Press(Keys.Space).LastVariable().Press(Keys.R, Keys.Up, Keys.R, Keys.Space)
@@ -192,7 +208,7 @@ namespace ZombieDeathQuota.Tests.LanmeLin
             });
 
             // loading A's brings them back
-            ConsoleGame.Play(saveA, game =>
+            ConsoleCaller.Play(harness, saveA, game =>
             {
                 game.EachFrame = caller;
                 game.Then(() => Assert.Equal((4f, true), (speed, fog)));
@@ -203,17 +219,25 @@ namespace ZombieDeathQuota.Tests.LanmeLin
         public void TakeScreenshotSavesTheBackBufferAsAPng()
         {
             string folder = Path.Combine(saveFolder, "Screenshots");
-            ConsoleGame.Play(saveFolder, game =>
+            Color[] backBuffer = null;
+            ConsoleCaller.Play(harness, saveFolder, game =>
             {
-                game.OnDraw = () => DebugConsole.TakeScreenshot(folder, "shot.png");
-                // the first Draw comes after the second Update
-                game.Then(() => { }).Then(() => { }).Then(() =>
+                game.OnDraw = () =>
                 {
-                    using Texture2D shot = Texture2D.FromFile(game.GraphicsDevice, Path.Combine(folder, "shot.png"));
+                    DebugConsole.TakeScreenshot(folder, "shot.png");
+                    GraphicsDevice device = harness.Game.GraphicsDevice;
+                    backBuffer = new Color[device.PresentationParameters.BackBufferWidth * device.PresentationParameters.BackBufferHeight];
+                    device.GetBackBufferData(backBuffer);
+                    game.OnDraw = () => { };
+                };
+                harness.Run(1);
+                game.Then(() =>
+                {
+                    using Texture2D shot = Texture2D.FromFile(harness.Game.GraphicsDevice, Path.Combine(folder, "shot.png"));
                     Color[] pixels = new Color[shot.Width * shot.Height];
                     shot.GetData(pixels);
-                    Assert.Equal(game.GraphicsDevice.PresentationParameters.Bounds.Size, new Point(shot.Width, shot.Height));
-                    Assert.All(pixels, p => Assert.Equal(Color.Orange, p));
+                    Assert.Equal(harness.Game.GraphicsDevice.PresentationParameters.Bounds.Size, new Point(shot.Width, shot.Height));
+                    Assert.Equal(backBuffer, pixels);
                 });
             });
         }
