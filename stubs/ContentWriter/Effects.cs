@@ -16,8 +16,10 @@ namespace ContentWriter
 		/// scalar, vectors) or T (Texture2D), with "[n]" for arrays of n. The vertex shader transforms the position by the
 		/// plain matrices in the order given; the pixel shader samples the first texture, else outputs the first plain f4,
 		/// else white. PixelOnly: no vertex shader (used through SpriteBatch, whose texture is sampler 0).
+		/// Instanced (CustomModel's PersonShader): each instance is first placed by its Inst_Transforms[slot] and its
+		/// colour is scaled by its Inst_DirectLighting[slot], the slot being the vertex's TEXCOORD0.x (Models.cs).
 		/// </summary>
-		record Fx(string Name, string Params, bool PixelOnly = false, int Techniques = 1);
+		record Fx(string Name, string Params, bool PixelOnly = false, int Techniques = 1, bool Instanced = false);
 
 		static readonly Fx[] Game =
 		{
@@ -34,7 +36,8 @@ namespace ContentWriter
 				+ " Spotlight_On_P2 PointLight_On PointLight_Range PointLight_On_P2 PointLight_Range_P2;"
 				+ " f3 EyePosition FogColor DelRoboCol Spotlight_Colour Spotlight_Cone Spotlight_Pos Spotlight_Dir"
 				+ " Spotlight_Pos_P2 Spotlight_Dir_P2 PointLight_Pos PointLight_Colour PointLight_Pos_P2 PointLight_Colour_P2;"
-				+ " f3[34] Inst_VertexOffset_numVerticesUsed_E1; M[34] Inst_Transforms; f4[34] Inst_DirectLighting"),
+				+ " f3[34] Inst_VertexOffset_numVerticesUsed_E1; M[34] Inst_Transforms; f4[34] Inst_DirectLighting",
+				Instanced: true),
 			new("CubeEmitterEffect", "M RotAndScaleMat ViewProjMat; M[30] BirthFramePositions; f FogStart FogEnd;"
 				+ " f3 FogColor EyePosition; f4 emitterColourMult"),
 			new("MultiplayerExtras", "M ViewProjection; T ZoneTex; f4[192] ZoneInstances"),
@@ -64,6 +67,7 @@ namespace ContentWriter
 			public bool IsMatrix => Kind == "M";
 			public bool IsTexture => Kind == "T";
 			public int Columns => IsMatrix ? 4 : Kind == "f" ? 1 : Kind[1] - '0';
+			public int Bytes => (IsMatrix ? 64 : 16) * Math.Max(1, Count);
 		}
 
 		public static void Write(string contentDir)
@@ -113,15 +117,17 @@ namespace ContentWriter
 			List<Param> matrices = fx.PixelOnly ? new List<Param>() : ps.Where(p => p.IsMatrix && p.Count == 0).ToList();
 			Param texture = ps.FirstOrDefault(p => p.IsTexture);
 			Param colour = texture == null ? ps.FirstOrDefault(p => p.Kind == "f4" && p.Count == 0) : null;
+			List<Param> instances = fx.Instanced ? ps.Where(p => p.Name is "Inst_Transforms" or "Inst_DirectLighting").ToList()
+				: new List<Param>();
 
 			var body = new MemoryStream();
 			var w = new BinaryWriter(body, Encoding.UTF8);
 
-			// constant buffers: the vertex shader's matrices, the pixel shader's colour
+			// constant buffers: the vertex shader's matrices (and instances), the pixel shader's colour
 			var cbuffers = new List<(string Name, List<Param> Params)>();
 			if (matrices.Count > 0)
 			{
-				cbuffers.Add(("vs_uniforms_vec4", matrices));
+				cbuffers.Add(("vs_uniforms_vec4", matrices.Concat(instances).ToList()));
 			}
 			if (colour != null)
 			{
@@ -130,14 +136,15 @@ namespace ContentWriter
 			w.Write(cbuffers.Count);
 			foreach (var cb in cbuffers)
 			{
-				int size = cb.Params[0].IsMatrix ? 64 : 16;
 				w.Write(cb.Name);
-				w.Write((short)(cb.Params.Count * size));
+				w.Write((short)cb.Params.Sum(p => p.Bytes));
 				w.Write(cb.Params.Count);
-				for (int i = 0; i < cb.Params.Count; i++)
+				int offset = 0;
+				foreach (Param p in cb.Params)
 				{
-					w.Write(ps.IndexOf(cb.Params[i]));
-					w.Write((ushort)(i * size));
+					w.Write(ps.IndexOf(p));
+					w.Write((ushort)offset);
+					offset += p.Bytes;
 				}
 			}
 
@@ -145,9 +152,10 @@ namespace ContentWriter
 			w.Write(fx.PixelOnly ? 1 : 2);
 			if (!fx.PixelOnly)
 			{
-				WriteShader(w, true, VertexShader(matrices.Count), -1, matrices.Count > 0 ? 0 : -1);
+				WriteShader(w, true, VertexShader(matrices.Count, instances.Count > 0 ? instances[0].Count : 0), -1,
+					matrices.Count > 0 ? 0 : -1);
 			}
-			WriteShader(w, false, PixelShader(texture != null, colour != null), ps.IndexOf(texture),
+			WriteShader(w, false, PixelShader(texture != null, colour != null, fx.Instanced), ps.IndexOf(texture),
 				colour != null ? cbuffers.Count - 1 : -1);
 
 			w.Write(ps.Count);
@@ -260,16 +268,25 @@ namespace ContentWriter
 
 		const string Precision = "#ifdef GL_ES\nprecision highp float;\nprecision mediump int;\n#endif\n";
 
-		/// <summary>Transforms the position by each matrix in turn (MonoGame uploads them transposed: a row a column).</summary>
-		static string VertexShader(int matrices)
+		/// <summary>Transforms the position by each matrix in turn (MonoGame uploads them transposed: a row a column),
+		/// after the instance's own transform when there are instances (their transforms, then their lights).</summary>
+		static string VertexShader(int matrices, int instances = 0)
 		{
 			var s = new StringBuilder(Precision);
 			if (matrices > 0)
 			{
-				s.Append($"uniform vec4 vs_uniforms_vec4[{matrices * 4}];\n");
+				s.Append($"uniform vec4 vs_uniforms_vec4[{matrices * 4 + instances * 5}];\n");
 			}
 			s.Append("uniform vec4 posFixup;\nattribute vec4 vs_v0;\nattribute vec4 vs_v1;\nvarying vec4 vTexCoord0;\n");
+			s.Append(instances > 0 ? "varying vec4 vColor0;\n" : "");
 			s.Append("void main()\n{\n\tvec4 p = vs_v0;\n");
+			if (instances > 0)
+			{
+				string c = $"vs_uniforms_vec4[{matrices * 4} + i";
+				s.Append("\tint i = int(vs_v1.x) * 4;\n");
+				s.Append($"\tp = vec4(dot(p, {c}]), dot(p, {c} + 1]), dot(p, {c} + 2]), dot(p, {c} + 3]));\n");
+				s.Append($"\tvColor0 = vs_uniforms_vec4[{matrices * 4 + instances * 4} + int(vs_v1.x)];\n");
+			}
 			for (int m = 0; m < matrices; m++)
 			{
 				string c = "vs_uniforms_vec4[" + m * 4;
@@ -281,11 +298,17 @@ namespace ContentWriter
 			return s.ToString();
 		}
 
-		/// <summary>Samples ps_s0, or outputs the colour, or white; vTexCoord0 is also SpriteBatch's varying.</summary>
-		static string PixelShader(bool texture, bool colour)
+		/// <summary>Samples ps_s0, or outputs the colour, or white; vTexCoord0 is also SpriteBatch's varying. Instanced:
+		/// times the instance's light.</summary>
+		static string PixelShader(bool texture, bool colour, bool instanced = false)
 		{
 			string decl = texture ? "uniform sampler2D ps_s0;\n" : colour ? "uniform vec4 ps_uniforms_vec4[1];\n" : "";
 			string result = texture ? "texture2D(ps_s0, vTexCoord0.xy)" : colour ? "ps_uniforms_vec4[0]" : "vec4(1.0)";
+			if (instanced)
+			{
+				decl += "varying vec4 vColor0;\n";
+				result += " * vec4(vColor0.rgb, 1.0)";
+			}
 			return Precision + decl + "varying vec4 vTexCoord0;\nvoid main()\n{\n\tgl_FragColor = " + result + ";\n}\n";
 		}
 	}

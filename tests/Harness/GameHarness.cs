@@ -275,6 +275,42 @@ namespace ZombieDeathQuota.Tests.Harness
             }
         }
 
+        /// <summary>
+        /// Has the game asked to end (Game.Exit) since the last look? MonoGame only notes it for its run loop's next
+        /// tick, which the harness never runs; looking forgets it, so the game runs on for the next test.
+        /// </summary>
+        public bool TakeExitRequest()
+        {
+            return OnGameThread(() =>
+            {
+                FieldInfo should_exit = typeof(Microsoft.Xna.Framework.Game).GetField("_shouldExit", BindingFlags.Instance | BindingFlags.NonPublic);
+                bool asked = (bool)should_exit.GetValue(game);
+                should_exit.SetValue(game, false);
+                return asked;
+            });
+        }
+
+        /// <summary>A field that no member of the game's code shows: an object's (or its base class's), or a type's static one.</summary>
+        public T Field<T>(object owner, string name)
+        {
+            return OnGameThread(() =>
+            {
+                const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+                for (Type type = owner as Type ?? owner.GetType(); type != null; type = type.BaseType)
+                {
+                    FieldInfo field = type.GetField(name, Any);
+
+                    if (field != null)
+                    {
+                        return (T)field.GetValue(owner is Type ? null : owner);
+                    }
+                }
+
+                throw new MissingFieldException(owner.ToString(), name);
+            });
+        }
+
         static GameScreen NewScreen(Assembly game_code, string name)
         {
             return (GameScreen)Activator.CreateInstance(game_code.GetType("GameStateManagement." + name), true);

@@ -847,6 +847,8 @@ namespace ZombieDeathQuota
         public static void LoadFile_Once(bool debug_delete_old_file)
         {
             LoadSaveHelpers.Load_ZombieDeathQuotaFile(savedSettings);
+            World.delaPlayer1.onlineExtraInfo.UpIsUp = IsJoypadPushUpToLookUp();
+            World.delaPlayer1.onlineExtraInfo.Sensitivity = (JoypadSensitivityOnlineMP)GetJoypadSensitivity();
         }
         public static void SaveFile()
         {
