@@ -112,7 +112,7 @@ namespace ZombieDeathQuota.Tests.Harness
             game.RunOneFrame();
         }
 
-        void RunFrame()
+        void RunFrame(bool drawToo = true)
         {
             pumpEvents();
 
@@ -120,6 +120,12 @@ namespace ZombieDeathQuota.Tests.Harness
             time = new GameTime(time.TotalGameTime + step, step);
 
             update(time);
+
+            if (!drawToo)
+            {
+                return;
+            }
+
             draw(time);
 
             // as Game.Tick does after each frame
@@ -135,6 +141,21 @@ namespace ZombieDeathQuota.Tests.Harness
                 for (int i = 0; i < frames; i++)
                 {
                     RunFrame();
+                }
+            });
+        }
+
+        /// <summary>
+        /// Runs frames of Update alone, as the game does when its drawing falls behind: far quicker where a level's
+        /// drawing is slow. A loading screen waits for a Draw, so screens are not changed this way.
+        /// </summary>
+        public void RunWithoutDrawing(int frames)
+        {
+            OnGameThread(() =>
+            {
+                for (int i = 0; i < frames; i++)
+                {
+                    RunFrame(false);
                 }
             });
         }

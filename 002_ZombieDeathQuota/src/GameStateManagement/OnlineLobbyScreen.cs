@@ -517,6 +517,8 @@ namespace GameStateManagement
             if (session_member != null)
                 session_member.SendMessage_StartGame();
 
+            OnlineMultiplayerManager.SetNetworkSessionState_StartGameplaySession();
+
             if (OnlineMultiplayerManager.IsReadyToGotoGameplayScreen())
             {
                 if (this.gameModeSetting == 0)

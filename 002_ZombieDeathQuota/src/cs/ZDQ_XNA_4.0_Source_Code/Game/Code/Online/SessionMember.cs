@@ -148,7 +148,8 @@ namespace ZombieDeathQuota
 
         /// <summary>
         /// Movement messages carry the death count only while the gamer is dying (0 otherwise),
-        /// so only a higher count is news
+        /// so only a higher count is news. A kill by one of our local players is counted here: it
+        /// then travels in their movement messages
         /// </summary>
         public void ReceiveNetworkUpdate_DeathCount(int death_count, byte killer_id)
         {
@@ -156,6 +157,12 @@ namespace ZombieDeathQuota
             {
                 numDeaths = death_count;
                 killedByID = killer_id;
+
+                SessionMember local_killer = OnlineMultiplayerManager.GetSessionMember_OnlyIfLocal(killer_id);
+                if (local_killer != null)
+                {
+                    local_killer.playerKills++;
+                }
             }
         }
 
