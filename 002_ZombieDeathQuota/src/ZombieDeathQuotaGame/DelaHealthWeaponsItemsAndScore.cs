@@ -572,7 +572,7 @@ namespace ZombieDeathQuota
             FirearmWeapon currentweapon = GetCurrentWeapon();
             if (currentweapon.CanReloadNow())
             {
-                currentweapon.Reload();
+                currentweapon.Reload(parentPlayer);
             }
         }
 

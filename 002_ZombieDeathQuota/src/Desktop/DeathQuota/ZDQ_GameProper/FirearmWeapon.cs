@@ -345,7 +345,7 @@ namespace ZombieDeathQuota
                 else
                 {
                     AudioManager.PlaySound(SoundNames.EmptyCartridge);
-                    this.Reload();
+                    this.Reload(player_name);
 
                     //if this is the last bullet firing, it will be reloading and just seen to be standing around!
                     //its not so obvious they ran out of ammo, but you already have a message on the clip point that yeah - the guy needs to reload
@@ -496,12 +496,12 @@ namespace ZombieDeathQuota
         /// <summary>
         /// switch state to reloading
         /// </summary>
-        public void Reload()
+        public void Reload(Dela player_name)
         {
             if (numRucksackBulletsLeft > 0)
             {
                 this.weaponState = WeaponState.Reloading;
-                World.delaPlayer1.healthWeaponsAndItems.HitTakenKnockOutOfSniperMode();
+                player_name.healthWeaponsAndItems.HitTakenKnockOutOfSniperMode();
             }
         }
 

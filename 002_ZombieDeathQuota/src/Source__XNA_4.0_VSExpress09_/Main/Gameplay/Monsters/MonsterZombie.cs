@@ -2299,7 +2299,7 @@ namespace ZombieDeathQuota
             {
                 Vector3 hit_here = activeAmmo.bulletFlightPath.Position + (activeAmmo.bulletFlightPath.Direction * (shorthit.Value));
 
-                Sim_HasBeenHit(activeAmmo.bulletFlightPath.Direction, activeAmmo.ammoType, false, hit_here, activeAmmo.playerOwner);
+                Sim_HasBeenHit(activeAmmo.bulletFlightPath.Direction, activeAmmo.ammoType, true, hit_here, activeAmmo.playerOwner);
                 SetPlayerToAttack(activeAmmo);
 
                 return true;
