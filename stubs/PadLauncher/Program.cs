@@ -24,7 +24,9 @@ namespace PadLauncher
 
 			using (GameStateManagementGame game = new GameStateManagementGame())
 			{
-				game.Components.Add(new PadScriptComponent(game, script));
+				PadScriptComponent player = new PadScriptComponent(game, script);
+				player.SeedRandom = LanmeLin.GenerateRandom.SetSeed;
+				game.Components.Add(player);
 				game.Run();
 			}
 

@@ -17,6 +17,9 @@ namespace Microsoft.Xna.Framework.Input.StandIn
 	//   90 stick left 0 1      a stick's position, x and y from -1 to 1, y up (XNA's ThumbSticks); 0 0 lets go
 	//   95 trigger right 0.5   a trigger's position, 0 to 1
 	//   120 screenshot a.png   save the back buffer as drawn after that frame as a PNG (path from the working folder)
+	//   140 seed 7             seed the game's random numbers (LanmeLin's GenerateRandom.SetSeed, as the game itself does
+	//                          for its flame emitter) before the screens update in that frame: in the frame a level
+	//                          is begun, its powercores, pickups and robots fall in the same places every run
 	//   300 quit               Game.Exit()
 	// "pad 2" at a line's end makes the step player two's pad (PlayerIndex.Two); without it, pad 1. As many pads are
 	// attached as the highest pad a line names.
@@ -27,6 +30,7 @@ namespace Microsoft.Xna.Framework.Input.StandIn
 		Stick,
 		Trigger,
 		Screenshot,
+		Seed,
 		Quit,
 	}
 
@@ -40,6 +44,7 @@ namespace Microsoft.Xna.Framework.Input.StandIn
 		public float X;
 		public float Y;
 		public string Path;
+		public int Seed;
 	}
 
 	public class PadScript
@@ -141,6 +146,12 @@ namespace Microsoft.Xna.Framework.Input.StandIn
 				case "screenshot":
 					step.Kind = PadStepKind.Screenshot;
 					step.Path = words[2];
+					Expect(words, 3);
+					break;
+
+				case "seed":
+					step.Kind = PadStepKind.Seed;
+					step.Seed = int.Parse(words[2], CultureInfo.InvariantCulture);
 					Expect(words, 3);
 					break;
 

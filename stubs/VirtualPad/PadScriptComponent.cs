@@ -16,6 +16,9 @@ namespace Microsoft.Xna.Framework.Input.StandIn
 
 		readonly List<string> screenshotsDue = new List<string>();
 
+		/// <summary>Seeds the game's random numbers (the launcher hands in LanmeLin's GenerateRandom.SetSeed).</summary>
+		public Action<int> SeedRandom;
+
 		/// <summary>The frames (Update calls) run so far; in frame N's Update this is N.</summary>
 		public int Frame { get; private set; }
 
@@ -63,6 +66,10 @@ namespace Microsoft.Xna.Framework.Input.StandIn
 
 					case PadStepKind.Screenshot:
 						RequestScreenshot(step.Path);
+						break;
+
+					case PadStepKind.Seed:
+						SeedRandom?.Invoke(step.Seed);
 						break;
 
 					case PadStepKind.Quit:

@@ -1240,6 +1240,20 @@ namespace ZombieDeathQuota
 
         internal void Stats_SendLevelStatsToSaveSettings(bool mission_success)
         {
+            if (mission_success == false) { return; }
+
+            //the badges for how the level was played
+            if (Stats_OnlyUsedShotgun()) { PlayerBadgesLevelsScoringAndSettings.AwardBadge_BadgeName(BadgeName.UseOnlyShotgun); }
+            if (Stats_OnlyUsedMachineGun()) { PlayerBadgesLevelsScoringAndSettings.AwardBadge_BadgeName(BadgeName.UseOnlyMachineGun); }
+            if (stats_HasTakenDamage == false) { PlayerBadgesLevelsScoringAndSettings.AwardBadge_BadgeName(BadgeName.LoseNoHealth); }
+            if (Stats_GetAccuracy() > 95) { PlayerBadgesLevelsScoringAndSettings.AwardBadge_BadgeName(BadgeName.Accuracy); }
+
+            bool all_levels_finished = true;
+            for (int level_index = 0; level_index < PlayerBadgesLevelsScoringAndSettings.Number_Of_Levels; level_index++)
+            {
+                all_levels_finished = all_levels_finished && PlayerBadgesLevelsScoringAndSettings.HasFinishedLevel(level_index, false);
+            }
+            if (all_levels_finished) { PlayerBadgesLevelsScoringAndSettings.AwardBadge_BadgeName(BadgeName.AllComplete); }
         }
     }
 }

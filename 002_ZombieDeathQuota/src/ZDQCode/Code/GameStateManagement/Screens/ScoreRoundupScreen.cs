@@ -155,7 +155,7 @@ namespace GameStateManagement
         public int GetCounter_Kills_DisplayValue() 
         {
             int value1 = GetCounter_DisplayValue(RCounterNames.Kills);
-            int value2 = this.GetCounter_Burnt_DisplayValue() + this.GetCounter_BlownUp_DisplayValue();
+            int value2 = this.GetCounter_Headshots_DisplayValue() + this.GetCounter_Burnt_DisplayValue() + this.GetCounter_BlownUp_DisplayValue();
 
             return value1 + value2;
         }
