@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using GameStateManagement;
 
 namespace ZombieDeathQuota
 {
@@ -13,8 +12,8 @@ namespace ZombieDeathQuota
     /// (Renderer.S3D_SetViewAndViewport). Begin also gives the HUD some depth in 3D mode,
     /// Begin_No3D keeps it flat on the screen (menus).
     ///
-    /// The game draws all 2D through one SpriteBatch, reached as ScreenManager.SpriteBatch, UIRenderer.spriteBatch
-    /// and Renderer.spriteBatch: Begin begins each of them that is set, once.
+    /// The game draws all 2D through one SpriteBatch, UIRenderer.spriteBatch (ScreenManager.SpriteBatch and
+    /// Renderer.spriteBatch are the same one).
     ///
     /// 3D mode starts off; the user setting turns it on for the levels with one view.
     /// </summary>
@@ -43,9 +42,6 @@ namespace ZombieDeathQuota
         static int userSetting_3DMode = 0;   // index into the names - 0 is off
         static bool isIn3DMode = false;
         static float fadeIn = 1.0f;
-
-        static SpriteBatch[] begunSpriteBatches = new SpriteBatch[3];
-        static int numBegunSpriteBatches = 0;
 
         //*******************************************************************************************
         // SCREEN MODE
@@ -155,7 +151,7 @@ namespace ZombieDeathQuota
 
         public static void Begin(SpriteSortMode sort_mode, BlendState blend_state)
         {
-            BeginSpriteBatches(sort_mode, blend_state, null, true);
+            BeginSpriteBatch(sort_mode, blend_state, null, true);
         }
 
         /// <summary>
@@ -173,54 +169,20 @@ namespace ZombieDeathQuota
 
         public static void Begin_No3D(SpriteSortMode sort_mode, BlendState blend_state, SamplerState sampler_state)
         {
-            BeginSpriteBatches(sort_mode, blend_state, sampler_state, false);
+            BeginSpriteBatch(sort_mode, blend_state, sampler_state, false);
         }
 
         public static void End()
         {
-            for (int i = 0; i < numBegunSpriteBatches; ++i)
-            {
-                begunSpriteBatches[i].End();
-                begunSpriteBatches[i] = null;
-            }
-
-            numBegunSpriteBatches = 0;
+            UIRenderer.spriteBatch.End();
         }
 
-        static void BeginSpriteBatches(SpriteSortMode sort_mode, BlendState blend_state, SamplerState sampler_state, bool with_depth)
+        static void BeginSpriteBatch(SpriteSortMode sort_mode, BlendState blend_state, SamplerState sampler_state, bool with_depth)
         {
-            ScreenManager screen_manager = ScreenManager.GetGlobalScreenManager();
-
-            BeginSpriteBatch(UIRenderer.spriteBatch, sort_mode, blend_state, sampler_state, with_depth);
-            BeginSpriteBatch(Renderer.spriteBatch, sort_mode, blend_state, sampler_state, with_depth);
-
-            if (screen_manager != null)
-            {
-                BeginSpriteBatch(screen_manager.SpriteBatch, sort_mode, blend_state, sampler_state, with_depth);
-            }
-        }
-
-        static void BeginSpriteBatch(SpriteBatch sprite_batch, SpriteSortMode sort_mode, BlendState blend_state, SamplerState sampler_state, bool with_depth)
-        {
-            if (sprite_batch == null)
-            {
-                return;
-            }
-
-            for (int i = 0; i < numBegunSpriteBatches; ++i)
-            {
-                if (begunSpriteBatches[i] == sprite_batch)
-                {
-                    return; // the same batch under another name
-                }
-            }
-
+            SpriteBatch sprite_batch = UIRenderer.spriteBatch;
             Matrix layout_to_viewport = GetLayoutToViewportMatrix(sprite_batch.GraphicsDevice, with_depth);
 
             sprite_batch.Begin(sort_mode, blend_state, sampler_state, null, null, null, layout_to_viewport);
-
-            begunSpriteBatches[numBegunSpriteBatches] = sprite_batch;
-            numBegunSpriteBatches++;
         }
 
         /// <summary>
