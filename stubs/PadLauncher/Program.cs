@@ -1,6 +1,7 @@
 // Stand-in for a device these machines lack: a gamepad. Starts the real game as its Program.Main does (construct
-// GameStateManagementGame, Run it), with the virtual pads and the component that plays a pad script added between
-// (and, under SDL's offscreen video driver, the window made at the game's size: OffscreenWindow.cs).
+// GameStateManagementGame, run it), with the virtual pads and the component that plays a pad script added between
+// (and, under SDL's offscreen video driver, the window made at the game's size: OffscreenWindow.cs). It runs the game
+// frame by frame (FrameByFrame.cs), one Update and one Draw each, so a seeded script plays the same every run.
 using System;
 using GameStateManagement;
 using Microsoft.Xna.Framework.Input.StandIn;
@@ -27,7 +28,14 @@ namespace PadLauncher
 				PadScriptComponent player = new PadScriptComponent(game, script);
 				player.SeedRandom = LanmeLin.GenerateRandom.SetSeed;
 				game.Components.Add(player);
-				game.Run();
+
+				FrameByFrame frames = new FrameByFrame(game);
+				frames.Start();
+
+				while (!frames.TakeExitRequest())
+				{
+					frames.RunFrame();
+				}
 			}
 
 			return 0;

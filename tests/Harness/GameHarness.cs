@@ -37,14 +37,8 @@ namespace ZombieDeathQuota.Tests.Harness
 
         GameStateManagementGame game;
         PadScriptComponent padComponent;
-        GameTime time = new GameTime();
+        FrameByFrame frameByFrame;
         string profileFolder;
-
-        // MonoGame 3.8.3's own frame parts, so a frame is one Update and one Draw of exactly TargetElapsedTime,
-        // at once rather than at the wall clock's pace: the event loop pass (the pads arrive through it), Update, Draw.
-        Action pumpEvents;
-        Action<GameTime> update;
-        Action<GameTime> draw;
 
         public GameHarness()
         {
@@ -93,44 +87,9 @@ namespace ZombieDeathQuota.Tests.Harness
             padComponent = new PadScriptComponent(game, new PadScript { Pads = Pads });
             game.Components.Add(padComponent);
 
-            const BindingFlags Inside = BindingFlags.Instance | BindingFlags.NonPublic;
-            object platform = typeof(Microsoft.Xna.Framework.Game).GetField("Platform", Inside)?.GetValue(game);
-            MethodInfo pump = platform?.GetType().GetMethod("SdlRunLoop", Inside);
-            MethodInfo do_update = typeof(Microsoft.Xna.Framework.Game).GetMethod("DoUpdate", Inside);
-            MethodInfo do_draw = typeof(Microsoft.Xna.Framework.Game).GetMethod("DoDraw", Inside);
-
-            if (pump == null || do_update == null || do_draw == null)
-            {
-                throw new InvalidOperationException("MonoGame's Game.Platform, SdlRunLoop, DoUpdate or DoDraw is not there (3.8.3 has them)");
-            }
-
-            pumpEvents = pump.CreateDelegate<Action>(platform);
-            update = do_update.CreateDelegate<Action<GameTime>>(game);
-            draw = do_draw.CreateDelegate<Action<GameTime>>(game);
-
             // Initialize, LoadContent and the first frame (Boot); the pads arrive in its event loop pass
-            game.RunOneFrame();
-        }
-
-        void RunFrame(bool drawToo = true)
-        {
-            pumpEvents();
-
-            TimeSpan step = game.TargetElapsedTime;
-            time = new GameTime(time.TotalGameTime + step, step);
-
-            update(time);
-
-            if (!drawToo)
-            {
-                return;
-            }
-
-            draw(time);
-
-            // as Game.Tick does after each frame
-            PresentationParameters pp = game.GraphicsDevice.PresentationParameters;
-            game.GraphicsDevice.Viewport = new Viewport(0, 0, pp.BackBufferWidth, pp.BackBufferHeight);
+            frameByFrame = new FrameByFrame(game);
+            frameByFrame.Start();
         }
 
         /// <summary>Runs frames: each one Update (the screens read the pads as they are now) and one Draw.</summary>
@@ -140,7 +99,7 @@ namespace ZombieDeathQuota.Tests.Harness
             {
                 for (int i = 0; i < frames; i++)
                 {
-                    RunFrame();
+                    frameByFrame.RunFrame();
                 }
             });
         }
@@ -155,7 +114,7 @@ namespace ZombieDeathQuota.Tests.Harness
             {
                 for (int i = 0; i < frames; i++)
                 {
-                    RunFrame(false);
+                    frameByFrame.RunFrame(false);
                 }
             });
         }
@@ -167,7 +126,7 @@ namespace ZombieDeathQuota.Tests.Harness
             {
                 for (int i = 0; i < maxFrames; i++)
                 {
-                    RunFrame();
+                    frameByFrame.RunFrame();
 
                     if (condition())
                     {
@@ -302,13 +261,7 @@ namespace ZombieDeathQuota.Tests.Harness
         /// </summary>
         public bool TakeExitRequest()
         {
-            return OnGameThread(() =>
-            {
-                FieldInfo should_exit = typeof(Microsoft.Xna.Framework.Game).GetField("_shouldExit", BindingFlags.Instance | BindingFlags.NonPublic);
-                bool asked = (bool)should_exit.GetValue(game);
-                should_exit.SetValue(game, false);
-                return asked;
-            });
+            return OnGameThread(frameByFrame.TakeExitRequest);
         }
 
         /// <summary>A field that no member of the game's code shows: an object's (or its base class's), or a type's static one.</summary>
