@@ -1,5 +1,7 @@
-// Stand-in for XNA 4.0's Microsoft.Xna.Framework.GamerServices (Xbox LIVE), which MonoGame does not have.
+// Stand-in for XNA 4.0's Microsoft.Xna.Framework.GamerServices (Xbox LIVE), which MonoGame does not have: its Update
+// raises the guide's events in the game's frame (an accepted invitation, NetworkSession.InviteAccepted).
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Net;
 
 namespace Microsoft.Xna.Framework.GamerServices
 {
@@ -8,6 +10,11 @@ namespace Microsoft.Xna.Framework.GamerServices
 		public GamerServicesComponent(Game game)
 			: base(game)
 		{
+		}
+
+		public override void Update(GameTime gameTime)
+		{
+			NetworkSession.RaiseInviteAccepted();
 		}
 	}
 }

@@ -1,11 +1,13 @@
 // Stand-in for XNA 4.0's Microsoft.Xna.Framework.GamerServices.Guide and MessageBoxIcon (the Xbox system guide:
 // trial/marketplace, sign-in, invites, message boxes). There is no guide here: it is never visible, the game
-// stays a trial unless a test pays for it, and a message box closes at once with no button chosen.
+// stays a trial unless a test pays for it, an invitation is accepted only by a test's own call, and a message box
+// closes at once with no button chosen.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Net;
 
 [assembly: InternalsVisibleTo("ZombieDeathQuota.Tests")]
 
@@ -37,6 +39,13 @@ namespace Microsoft.Xna.Framework.GamerServices
 		internal static void SetPaidForTests(bool is_paid)
 		{
 			paid = is_paid;
+		}
+
+		/// <summary>Only a test's own call accepts an invitation, for a gamer signed in on this machine, to the session of
+		/// another machine's view; NetworkSession.InviteAccepted is raised on the next GamerServicesComponent.Update.</summary>
+		internal static void AcceptInviteForTests(SignedInGamer gamer, NetworkSession inviting_view)
+		{
+			NetworkSession.AcceptInvite(gamer, inviting_view);
 		}
 
 		/// <summary>There is no marketplace: nothing is bought.</summary>

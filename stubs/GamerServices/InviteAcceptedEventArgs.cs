@@ -1,5 +1,5 @@
-// Stand-in for XNA 4.0's InviteAcceptedEventArgs (a LIVE game invitation accepted). There are no invitations
-// here: NetworkSession.InviteAccepted is never raised.
+// Stand-in for XNA 4.0's InviteAcceptedEventArgs (a LIVE game invitation accepted): what
+// NetworkSession.InviteAccepted hands on when a test accepts an invitation (Guide.AcceptInviteForTests).
 using System;
 
 namespace Microsoft.Xna.Framework.GamerServices

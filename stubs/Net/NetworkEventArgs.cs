@@ -1,5 +1,5 @@
 // Stand-in for XNA 4.0's Microsoft.Xna.Framework.Net event arguments of NetworkSession's events: GamerJoined,
-// GamerLeft, HostChanged (never raised here: no host migration), SessionEnded, GameStarted and GameEnded.
+// GamerLeft, HostChanged, SessionEnded, GameStarted and GameEnded.
 using System;
 
 namespace Microsoft.Xna.Framework.Net

@@ -1,6 +1,9 @@
 // Stand-in for XNA 4.0's Microsoft.Xna.Framework.Net.NetworkSession (an Xbox LIVE / System Link session). There is
 // no network here: sessions live in this process (SharedSession.Registry) and each NetworkSession object is one
 // machine's view of one, so a second view (Join) acts as another machine. Events and data arrive on Update.
+// An invitation is accepted only by a test's own call (Guide.AcceptInviteForTests); InviteAccepted is raised on
+// GamerServicesComponent.Update. With AllowHostMigration, the host's view leaving hands the host on to the gamer who
+// joined first among those left, and the other views raise HostChanged.
 using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework.GamerServices;
@@ -15,6 +18,8 @@ namespace Microsoft.Xna.Framework.Net
 		readonly List<NetworkGamer> remoteGamers = new List<NetworkGamer>();
 		List<Action> pending = new List<Action>();	// events and packets for the next Update, in order
 		bool hasLeft;	// this view's gamers are out of the session (disposed or kicked)
+		static SharedSession invitedSession;	// the session of the invitation last accepted
+		static SignedInGamer invitedGamer;	// who accepted it, until InviteAccepted is raised
 
 		NetworkSession(SharedSession shared)
 		{
@@ -25,25 +30,14 @@ namespace Microsoft.Xna.Framework.Net
 			RemoteGamers = new GamerCollection<NetworkGamer>(remoteGamers);
 		}
 
-		/// <summary>Never raised: there are no invitations here (handlers are not kept).</summary>
-		public static event EventHandler<InviteAcceptedEventArgs> InviteAccepted
-		{
-			add { }
-			remove { }
-		}
+		public static event EventHandler<InviteAcceptedEventArgs> InviteAccepted;
 
 		public event EventHandler<GamerJoinedEventArgs> GamerJoined;
 		public event EventHandler<GamerLeftEventArgs> GamerLeft;
 		public event EventHandler<NetworkSessionEndedEventArgs> SessionEnded;
 		public event EventHandler<GameStartedEventArgs> GameStarted;
 		public event EventHandler<GameEndedEventArgs> GameEnded;
-
-		/// <summary>Never raised: the host leaving ends the session instead (handlers are not kept).</summary>
-		public event EventHandler<HostChangedEventArgs> HostChanged
-		{
-			add { }
-			remove { }
-		}
+		public event EventHandler<HostChangedEventArgs> HostChanged;
 
 		internal NetworkMachine Machine { get; }
 
@@ -75,8 +69,12 @@ namespace Microsoft.Xna.Framework.Net
 			return shared.Host == gamer;
 		}
 
-		/// <summary>Kept but without effect: the host leaving ends the session.</summary>
-		public bool AllowHostMigration { get; set; }
+		/// <summary>Whether the host's view leaving hands the host on to another gamer instead of ending the session.</summary>
+		public bool AllowHostMigration
+		{
+			get { return shared.AllowHostMigration; }
+			set { shared.AllowHostMigration = value; }
+		}
 
 		public bool AllowJoinInProgress
 		{
@@ -130,19 +128,36 @@ namespace Microsoft.Xna.Framework.Net
 			return NewView(available_session.Session, available_session.LocalGamers);
 		}
 
-		/// <summary>There are no invitations here: joins, as another machine, the newest session of the registry that has room.</summary>
+		/// <summary>Joins, as a new view, the session of the invitation last accepted, private slots included.</summary>
 		public static NetworkSession JoinInvited(IEnumerable<SignedInGamer> local_gamers)
 		{
 			List<SignedInGamer> gamers = ListOfGamers(local_gamers);
-			for (int i = SharedSession.Registry.Count - 1; i >= 0; i--)
+			if (invitedSession == null || !invitedSession.CanJoin(gamers.Count, true))
 			{
-				SharedSession session = SharedSession.Registry[i];
-				if (session.CanJoin(gamers.Count, true))
-				{
-					return NewView(session, gamers);
-				}
+				throw new InvalidOperationException("The network session of the invitation can no longer be joined.");
 			}
-			throw new InvalidOperationException("There is no network session to join.");
+			return NewView(invitedSession, gamers);
+		}
+
+		/// <summary>A gamer of this machine accepts an invitation to the session of that view (another machine's).</summary>
+		internal static void AcceptInvite(SignedInGamer gamer, NetworkSession inviting_view)
+		{
+			invitedSession = inviting_view.shared;
+			invitedGamer = gamer;
+		}
+
+		/// <summary>Raises InviteAccepted for an invitation accepted since the last call; the current session if a
+		/// gamer signed in on this machine is already in it.</summary>
+		internal static void RaiseInviteAccepted()
+		{
+			SignedInGamer gamer = invitedGamer;
+			if (gamer == null)
+			{
+				return;
+			}
+			invitedGamer = null;
+			bool is_current_session = invitedSession.Gamers.Exists(member => Gamer.SignedInGamers.Contains(member.SignedInGamer));
+			InviteAccepted?.Invoke(null, new InviteAcceptedEventArgs(gamer, is_current_session));
 		}
 
 		static List<SignedInGamer> ListOfGamers(IEnumerable<SignedInGamer> local_gamers)
@@ -240,7 +255,8 @@ namespace Microsoft.Xna.Framework.Net
 			}
 		}
 
-		/// <summary>Leaves the session: the other views see this view's gamers leave; the host leaving ends it.</summary>
+		/// <summary>Leaves the session: the other views see this view's gamers leave; the host leaving hands the host
+		/// on or ends it.</summary>
 		public void Dispose()
 		{
 			if (IsDisposed)
@@ -338,7 +354,8 @@ namespace Microsoft.Xna.Framework.Net
 			pending.Add(() => GamerJoined?.Invoke(this, new GamerJoinedEventArgs(gamer)));
 		}
 
-		internal void SeeLeave(SharedGamer shared_gamer)
+		/// <summary>A gamer leaves; the host who leaves hands on to new_host, if there is one.</summary>
+		internal void SeeLeave(SharedGamer shared_gamer, SharedGamer new_host)
 		{
 			NetworkGamer gamer = Find(shared_gamer);
 			if (gamer == null)
@@ -349,6 +366,11 @@ namespace Microsoft.Xna.Framework.Net
 			remoteGamers.Remove(gamer);
 			gamer.HasLeftSession = true;
 			pending.Add(() => GamerLeft?.Invoke(this, new GamerLeftEventArgs(gamer)));
+			if (new_host != null)
+			{
+				NetworkGamer next_host = Find(new_host);
+				pending.Add(() => HostChanged?.Invoke(this, new HostChangedEventArgs(gamer, next_host)));
+			}
 		}
 
 		internal void SeeEnd(NetworkSessionEndReason reason)

@@ -25,6 +25,7 @@ namespace Microsoft.Xna.Framework.Net
 		public NetworkSessionProperties Properties;
 		public NetworkSessionState State = NetworkSessionState.Lobby;
 		public bool AllowJoinInProgress;
+		public bool AllowHostMigration;
 		public SharedGamer Host;
 		public readonly List<SharedGamer> Gamers = new List<SharedGamer>();
 		public readonly List<NetworkSession> Views = new List<NetworkSession>();
@@ -69,10 +70,13 @@ namespace Microsoft.Xna.Framework.Net
 			}
 		}
 
-		/// <summary>A view's gamers leave; the others see them go. The host leaving ends the session.</summary>
+		/// <summary>A view's gamers leave; the others see them go. The host leaving hands the host on to the gamer who
+		/// joined first among those left, with host migration, or else ends the session.</summary>
 		public void RemoveView(NetworkSession view)
 		{
 			Views.Remove(view);
+			bool host_leaves = Host != null && Host.View == view;
+			SharedGamer new_host = host_leaves && AllowHostMigration ? Gamers.Find(gamer => gamer.View != view) : null;
 			for (int i = Gamers.Count - 1; i >= 0; i--)
 			{
 				SharedGamer gamer = Gamers[i];
@@ -81,11 +85,15 @@ namespace Microsoft.Xna.Framework.Net
 					Gamers.RemoveAt(i);
 					foreach (NetworkSession each_view in Views)
 					{
-						each_view.SeeLeave(gamer);
+						each_view.SeeLeave(gamer, gamer == Host ? new_host : null);
 					}
 				}
 			}
-			if (Host != null && Host.View == view)
+			if (new_host != null)
+			{
+				Host = new_host;
+			}
+			else if (host_leaves)
 			{
 				End(NetworkSessionEndReason.HostEndedSession);
 			}

@@ -57,9 +57,27 @@ namespace ZombieDeathQuota.Tests.Online
             // nor is an invitation taken up
             game.Tap(Buttons.B);
             NetworkSession host = CreateOtherMachinesSession(OnlineMultiplayerHelpers.SessionProperties_FriendsAndInvitesLobby);
-            game.OnGameThread(() => OnlineMultiplayerManager.InviteAcceptedEventHandler(null, new InviteAcceptedEventArgs(Gamer.SignedInGamers[PlayerIndex.One], false)));
+            game.OnGameThread(() => Guide.AcceptInviteForTests(Gamer.SignedInGamers[PlayerIndex.One], host));
             Assert.True(game.RunUntilTop("OnlineMainMenuScreen"));
             Assert.Empty(game.OnGameThread(() => host.RemoteGamers));
+        }
+
+        [Fact]
+        public void AnInvitationAcceptedOnTheMainMenuTakesTheGameIntoTheInvitingLobbyAsAGuest()
+        {
+            game.OnGameThread(() => Guide.SetPaidForTests(true));
+            game.Tap(Buttons.A);
+            Assert.True(game.RunUntilTop("MainMenuScreen"));
+            NetworkSession friends = CreateOtherMachinesSession(OnlineMultiplayerHelpers.SessionProperties_FriendsAndInvitesLobby);
+            NetworkSession newer = CreateOtherMachinesSession(OnlineMultiplayerHelpers.SessionProperties_OpenLobby);
+
+            game.OnGameThread(() => Guide.AcceptInviteForTests(Gamer.SignedInGamers[PlayerIndex.One], friends));
+            Assert.True(game.RunUntilTop("OnlineLobbyScreen"));
+            Assert.Equal(new[] { "BackgroundScreen", "TitleScreen", "OnlineMainMenuScreen", "OnlineLobbyScreen" }, game.Screens.Select(screen => screen.GetType().Name));
+            Assert.Equal("Player1", game.OnGameThread(() => friends.RemoteGamers.Single().Gamertag));
+            Assert.Empty(game.OnGameThread(() => newer.RemoteGamers));
+            Assert.False(game.OnGameThread(() => OnlineMultiplayerManager.IsHostMachine()));
+            Assert.Equal(LobbyType.PrivateLobby, game.OnGameThread(() => OnlineMultiplayerManager.GetLobbyPrivacyType()));
         }
 
         [Fact]
@@ -88,7 +106,7 @@ namespace ZombieDeathQuota.Tests.Online
         }
 
         [Fact]
-        public void AFriendsLobbyIsHiddenFromQuickMatchAndTakesInvitesACharacterAndASecondPad()
+        public void AFriendsLobbyIsHiddenFromQuickMatchAndTakesACharacterAndASecondPad()
         {
             GoToOnlineMenu();
             game.Tap(Buttons.DPadDown);
@@ -100,11 +118,8 @@ namespace ZombieDeathQuota.Tests.Online
             AvailableNetworkSession found = Assert.Single(FindSessions(null));
             Assert.Equal(LobbyType.PrivateLobby, game.OnGameThread(() => OnlineMultiplayerManager.GetLobbyPrivacyType()));
 
-            game.Tap(Buttons.DPadDown);
-            game.Tap(Buttons.A);                                    // Invite Player: the guide has nothing to show
-            Assert.Equal("OnlineLobbyScreen", game.TopScreenType);
-
             int skin = game.OnGameThread(() => (int)Character(1).GetCurrentlySelectedCharacter());
+            game.Tap(Buttons.DPadDown);
             game.Tap(Buttons.DPadDown);
             game.Tap(Buttons.DPadRight);                            // Character
             Assert.Equal((skin + 1) % 4, game.OnGameThread(() => (int)Character(1).GetCurrentlySelectedCharacter()));
@@ -224,7 +239,7 @@ namespace ZombieDeathQuota.Tests.Online
         }
 
         [Fact]
-        public void TheInHudPauseMenuQuitsTheMatchAndTheHostLeavingEndsItForTheOthers()
+        public void TheInHudPauseMenuQuitsTheMatchAndTheHostLeavingHandsItOnToTheOthers()
         {
             NetworkSession other = HostAMatchWithAnotherMachine();
             game.RunWithoutDrawing(OnlineWorld.NUM_INTRO_FRAMES_TO_START_OF_GAMEPLAY);
@@ -243,7 +258,7 @@ namespace ZombieDeathQuota.Tests.Online
             game.Tap(Buttons.A);                                    // Quit needs A twice
             Assert.True(game.RunUntilTop("MainMenuScreen"));
 
-            Assert.Equal(NetworkSessionState.Ended, game.OnGameThread(() => other.SessionState));
+            Assert.True(game.OnGameThread(() => other.IsHost && other.SessionState == NetworkSessionState.Playing));
         }
 
         #region The game and the other machine

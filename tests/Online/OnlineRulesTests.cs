@@ -47,46 +47,47 @@ namespace ZombieDeathQuota.Tests.Online
         }
 
         [Fact]
-        public void AGuestWhoBecomesHostGetsTheHostsLobbyAndAHostWhoIsNoLongerHostLeaves()
+        public void WhenTheHostLeavesTheGamerWhoJoinedFirstOfThoseLeftHostsAndOnlyTheGamesOwnPlayerGetsTheHostsLobby()
         {
-            // the game joins another machine's friends lobby by an accepted invitation, as a guest
+            // another machine hosts a friends lobby, as the game does, another joins it, then the game by an invitation
             NetworkSession host = game.OnGameThread(() => NetworkSession.Create(NetworkSessionType.PlayerMatch,
                 new[] { new SignedInGamer(PlayerIndex.One, "Host") }, 6, 0, OnlineMultiplayerHelpers.SessionProperties_FriendsAndInvitesLobby));
+            NetworkSession first_guest = null;
             try
             {
                 game.OnGameThread(() =>
                 {
+                    host.AllowHostMigration = true;
+                    first_guest = NetworkSession.Join(NetworkSession.Find(NetworkSessionType.PlayerMatch, new[] { new SignedInGamer(PlayerIndex.One, "FirstGuest") },
+                        OnlineMultiplayerHelpers.SessionProperties_FriendsAndInvitesLobby).Single());
                     Guide.SetPaidForTests(true);
-                    OnlineMultiplayerManager.InviteAcceptedEventHandler(null, new InviteAcceptedEventArgs(Gamer.SignedInGamers[PlayerIndex.One], false));
+                    Guide.AcceptInviteForTests(Gamer.SignedInGamers[PlayerIndex.One], host);
                 });
                 Assert.True(game.RunUntilTop("OnlineLobbyScreen"));
                 Assert.Equal(new[] { "Invite Player", "Character " }, MenuTexts());
 
-                // the host changes to the game's player: its lobby is now the host's
-                game.OnGameThread(() => HostChanged(session => session.RemoteGamers[0], session => session.LocalGamers[0]));
-                Assert.Equal(new[] { "Start", "Invite Player", "Character " }, MenuTexts());
+                // the host leaves: the first guest hosts, and the game's lobby stays a guest's
+                game.OnGameThread(() => host.Dispose());
+                game.Run(2);
+                Assert.True(game.OnGameThread(() => first_guest.IsHost));
+                Assert.Equal(new[] { "Invite Player", "Character " }, MenuTexts());
 
-                // and from it: it leaves for the main menu
-                game.OnGameThread(() => HostChanged(session => session.LocalGamers[0], session => session.RemoteGamers[0]));
-                Assert.True(game.RunUntilTop("MainMenuScreen"));
+                // the first guest leaves: the game's player hosts, and its lobby is now the host's
+                game.OnGameThread(() => first_guest.Dispose());
+                game.Run(2);
+                Assert.True(game.OnGameThread(() => OnlineMultiplayerManager.IsHostMachine()));
+                Assert.Equal(new[] { "Start", "Invite Player", "Character " }, MenuTexts());
             }
             finally
             {
                 game.OnGameThread(() =>
                 {
                     host.Dispose();
+                    first_guest?.Dispose();
                     Guide.SetPaidForTests(false);
                     OnlineMultiplayerManager.EndNetworkSessionClearManager("test end");
                 });
             }
-        }
-
-        /// <summary>The game's session raises HostChanged (the session stand-in has no host migration).</summary>
-        static void HostChanged(System.Func<NetworkSession, NetworkGamer> old_host, System.Func<NetworkSession, NetworkGamer> new_host)
-        {
-            NetworkSession session = (NetworkSession)typeof(OnlineMultiplayerManager).GetField("networkSession", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            typeof(OnlineMultiplayerManager).GetMethod("HostChanged_EventHandler", BindingFlags.Static | BindingFlags.NonPublic)
-                .Invoke(null, new object[] { session, new HostChangedEventArgs(old_host(session), new_host(session)) });
         }
 
         string[] MenuTexts()
