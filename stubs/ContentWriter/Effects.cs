@@ -1,6 +1,6 @@
 // Part of the content-pipeline stand-in: every Effect the game and LanmeLin load, as MGFX version 10 (OpenGL) in an XNB,
-// with trivial GLSL. Each effect declares every parameter its code sets (see ../shared/notes/content.md §2), with the
-// class, type and array length the code expects; the MGFX layout is in ../shared/notes/platform.md Q4.
+// with trivial GLSL. Each effect declares every parameter its code sets, with the class, type and array length the
+// code expects, in the layout MonoGame 3.8.3's EffectReader reads.
 using System;
 using System.Collections.Generic;
 using System.IO;

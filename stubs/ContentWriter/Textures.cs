@@ -1,5 +1,5 @@
 // Part of the content-pipeline stand-in: every Texture2D the game and LanmeLin load, as opaque white XNB textures
-// (transparent ones would hide the tinted UI). Sizes are those ../shared/notes/content.md gives; 64x64 otherwise.
+// (transparent ones would hide the tinted UI). Sizes cover the source rectangles the code draws from; 64x64 otherwise.
 using System;
 using System.IO;
 
@@ -7,7 +7,7 @@ namespace ContentWriter
 {
 	static class Textures
 	{
-		// name, width, height; names the code doesn't give (UIRenderer's six, ScreenManager's "blank") are content.md's
+		// name, width, height; names the code doesn't give (UIRenderer's six, ScreenManager's "blank") are chosen here
 		static readonly (string Name, int Width, int Height)[] Game =
 		{
 			// preloaded by the game; MessageBoxScreen

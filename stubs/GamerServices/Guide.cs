@@ -74,11 +74,5 @@ namespace Microsoft.Xna.Framework.GamerServices
 			}
 			return box.Task;
 		}
-
-		/// <summary>The chosen button: always none.</summary>
-		public static int? EndShowMessageBox(IAsyncResult result)
-		{
-			return null;
-		}
 	}
 }

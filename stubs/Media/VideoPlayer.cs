@@ -1,8 +1,9 @@
 // Stand-in for XNA 4.0's video playback, Microsoft.Xna.Framework.Media.Video and VideoPlayer: MonoGame DesktopGL has
 // both types, but its VideoPlayer throws "VideoPlayer is not implemented on this platform" and it can't load a Video.
 // This one plays nothing: a Video is one blank frame (a placeholder texture) and the player hands that frame out.
-// Only what the game's CatalogueScreen uses. Its own namespace, so it doesn't clash with MonoGame's types of the same
-// names: the game's files name these two types with using aliases, and MediaState stays MonoGame's.
+// Only what the game's CatalogueScreen and UIRenderer use. Its own namespace, so it doesn't clash with MonoGame's types
+// of the same names: UIRenderer imports it (using Microsoft.Xna.Framework.Media.StandIn;), and CatalogueScreen, which
+// also uses MonoGame's MediaState, names these two types with using aliases.
 using Microsoft.Xna.Framework.Graphics;
 
 namespace Microsoft.Xna.Framework.Media.StandIn

@@ -1,6 +1,6 @@
 // Stand-in for a device these machines lack: a gamepad. SDL's virtual game controllers (SDL 2.0.14 and later), one
 // per player: the first attached is PlayerIndex.One, the second PlayerIndex.Two. MonoGame's GamePad reads them as it
-// reads real pads (see ../shared/notes/platform.md Q2 for the button and axis indices). Nothing in the game uses this:
+// reads real pads, with SDL's button and axis indices. Nothing in the game uses this:
 // the pad launcher (stubs/PadLauncher) and the tests' harness do.
 using System;
 using System.Collections.Generic;

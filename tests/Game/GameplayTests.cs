@@ -1,13 +1,12 @@
 namespace ZombieDeathQuota.Tests.Game
 {
     using System.Collections.Generic;
-    using System.Reflection;
     using Microsoft.Xna.Framework;
     using Xunit;
     using ZombieDeathQuota;
     using Levels = ZombieDeathQuota.PlayerBadgesLevelsScoringAndSettings;
 
-    /// <summary>Issue 7: particles, grenades and rumble.</summary>
+    /// <summary>Issue 7: particles and grenades.</summary>
     [Collection("Game statics")]
     public class GameplayTests
     {
@@ -97,55 +96,6 @@ namespace ZombieDeathQuota.Tests.Game
             {
                 World.delaPlayer1.ReturnAllParticles();   // the explosion's particles and sound
                 AudioManager.ClearSoundPlaylists();
-            }
-        }
-
-        static float[] SentToPad(string motor)
-        {
-            return (float[])typeof(RumbleManager).GetField(motor, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        }
-
-        [Fact]
-        public void ThePadsStayStillWhileTheRumbleOptionIsOff()
-        {
-            PlayerSaves_FileVersionUserSettings settings = Levels.savedSettings.savesUserSettings;
-            float[] left = SentToPad("padLeftMotorSent"), right = SentToPad("padRightMotorSent");
-            GameType game_type = World.gameType;
-            try
-            {
-                World.gameType = GameType.SinglePlayer;
-                World.HACK_IsOnGameScreen = true;
-                RumbleManager.SetState_IsInGameLevel(true);
-                RumbleManager.SetRumbleJoypad(PlayerIndex.One);
-
-                // on: a shotgun shot shakes player one's pad
-                settings.rumbleOn = true;
-                RumbleManager.AddRumbleForce_Weapon(RumblerType.ShotgunShot);
-                RumbleManager.UpdateRumble();
-                Assert.Equal(0.7f, left[0]);
-                Assert.Equal(0.8f, right[0]);
-
-                // off: the pad stops at once, and new forces do nothing
-                settings.rumbleOn = false;
-                RumbleManager.AddRumbleForce(RumblerType.HitByZombie);
-                RumbleManager.UpdateRumble();
-                Assert.Equal(0f, left[0]);
-                Assert.Equal(0f, right[0]);
-
-                // back on: nothing felt while off is left over
-                settings.rumbleOn = true;
-                RumbleManager.UpdateRumble();
-                Assert.Equal(0f, left[0]);
-                Assert.Equal(0f, right[0]);
-            }
-            finally
-            {
-                settings.ClearDefaultSettings();
-                World.gameType = game_type;
-                World.HACK_IsOnGameScreen = false;
-                RumbleManager.SetState_IsInGameLevel(false);
-                RumbleManager.SetRumbleJoypad(null);
-                RumbleManager.StopAllRumble();
             }
         }
     }

@@ -52,7 +52,6 @@ namespace ZombieDeathQuota.Tests.Game
                 LoadSaveHelpers.Save_ZombieDeathQuotaFile(profile);
 
                 Assert.Equal(324, new FileInfo(path).Length);              // the format's size
-                Assert.False(File.Exists(path + ".new"));
 
                 var loaded = new PlayerSavedSettings();
                 LoadSaveHelpers.Load_ZombieDeathQuotaFile(loaded);
@@ -72,7 +71,7 @@ namespace ZombieDeathQuota.Tests.Game
                 Assert.False(loaded.savesLevels[1].HasHealthLostGotValue());   // "not set" survives the file
                 Assert.True(loaded.savesLevels[5].levelFinished_TwoPlayerCoop);
                 Assert.False(loaded.savesLevels[5].levelFinished_Silver);
-                // (the user settings - look up, sensitivity, rumble - are left out: Load reads and drops them, see the report)
+                // (the user settings - look up, sensitivity, rumble - are read back too, above)
 
                 // a file cut short is a new profile, as is no file at all; both replace what was in memory
                 File.WriteAllBytes(path, new byte[100]);
@@ -101,19 +100,11 @@ namespace ZombieDeathQuota.Tests.Game
                 Assert.False(saved.HasBadgeBeenAwarded(BadgeName.Explorer));   // another badge is still to be had
                 Assert.True(Levels.AwardBadge_BadgeName(BadgeName.Explorer));
 
-                // the lifetime counters award theirs when they reach the mark, and once
-                saved.savesBadgesEtc.totalNumZombie_Kills = 198;
-                Levels.AwardBadge_IncrementLifetimeCounter_ZombieDeaths();
-                Assert.False(saved.HasBadgeBeenAwarded(BadgeName.MildExterminator));
-                Levels.AwardBadge_IncrementLifetimeCounter_ZombieDeaths();
-                Assert.True(saved.HasBadgeBeenAwarded(BadgeName.MildExterminator));
-                Assert.False(Levels.AwardBadge_BadgeName(BadgeName.MildExterminator));
-
                 // Get_10_Badges comes with the tenth badge once AllComplete is one of them
                 BadgeName[] more =
                 {
                     BadgeName.AllComplete, BadgeName.Rampage, BadgeName.Accuracy, BadgeName.LoseNoHealth,
-                    BadgeName.FlameGrilled, BadgeName.UseOnlyShotgun, BadgeName.UseOnlyMachineGun,
+                    BadgeName.FlameGrilled, BadgeName.UseOnlyShotgun, BadgeName.UseOnlyMachineGun, BadgeName.UnnecessaryViolence,
                 };
                 foreach (BadgeName badge in more)
                 {

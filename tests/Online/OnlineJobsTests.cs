@@ -12,7 +12,7 @@ namespace ZombieDeathQuota.Tests.Online
     using ZombieDeathQuota.Tests.Harness;
 
     /// <summary>
-    /// Issue 11: the online jobs (jobs.md 28-31) through the real game and the pads. The other machine is a second view
+    /// Issue 11: the online jobs through the real game and the pads. The other machine is a second view
     /// of the game's session, driven here with the session stand-in and the game's own PacketMessenger. The game is
     /// paid for by each test (online play is refused in the trial) and a trial again afterwards.
     /// </summary>

@@ -7,7 +7,7 @@ using ZombieDeathQuota;
 
 namespace GameStateManagement
 {
-    public class PlayerIndexEventArgs : EventArgs
+    internal class PlayerIndexEventArgs : EventArgs
 	{
 		PlayerIndex playerIndex;
 		public PlayerIndexEventArgs(PlayerIndex playerIndex)

@@ -50,25 +50,21 @@ namespace ZombieDeathQuota
         }
 
         /// <summary>
-        /// Writes the profile: to a new file first, which then replaces the old one,
-        /// so a failed write never leaves half a profile.
+        /// Writes the profile file.
         /// </summary>
         public static void Save_ZombieDeathQuotaFile(PlayerSavedSettings saved_settings)
         {
             string path = GetSaveFilePath();
-            string new_file_path = path + ".new";
 
             try
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(path));
 
-                using (FileStream file_stream = File.Create(new_file_path))
+                using (FileStream file_stream = File.Create(path))
                 using (BinaryWriter writer = new BinaryWriter(file_stream))
                 {
                     saved_settings.SaveDataToFile(writer);
                 }
-
-                File.Move(new_file_path, path, true);
             }
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
             {

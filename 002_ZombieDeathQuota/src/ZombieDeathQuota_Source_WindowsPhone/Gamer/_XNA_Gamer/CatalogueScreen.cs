@@ -6,6 +6,7 @@ using Microsoft.Xna.Framework.Media;
 using Video = Microsoft.Xna.Framework.Media.StandIn.Video;
 using VideoPlayer = Microsoft.Xna.Framework.Media.StandIn.VideoPlayer;
 using Microsoft.Xna.Framework.Content;
+using RendavanXNAFramework;
 
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Net;
