@@ -156,7 +156,8 @@ namespace Microsoft.Xna.Framework.Net
 				return;
 			}
 			invitedGamer = null;
-			bool is_current_session = invitedSession.Gamers.Exists(member => Gamer.SignedInGamers.Contains(member.SignedInGamer));
+			SignedInGamerCollection this_machines_gamers = Gamer.SignedInGamers;
+			bool is_current_session = invitedSession.Gamers.Exists(member => this_machines_gamers.Contains(member.SignedInGamer));
 			InviteAccepted?.Invoke(null, new InviteAcceptedEventArgs(gamer, is_current_session));
 		}
 

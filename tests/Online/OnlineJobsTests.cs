@@ -81,6 +81,34 @@ namespace ZombieDeathQuota.Tests.Online
         }
 
         [Fact]
+        public void WhenTheHostLeavesTheGamerWhoJoinedFirstOfThoseLeftHostsAndOnlyTheGamesOwnPlayerGetsTheHostsLobby()
+        {
+            // another machine hosts a friends lobby, as the game does, another joins it, then the game by an invitation
+            game.OnGameThread(() => Guide.SetPaidForTests(true));
+            NetworkSession host = CreateOtherMachinesSession(OnlineMultiplayerHelpers.SessionProperties_FriendsAndInvitesLobby);
+            NetworkSession first_guest = JoinAsOtherMachine("FirstGuest");
+            game.OnGameThread(() =>
+            {
+                host.AllowHostMigration = true;
+                Guide.AcceptInviteForTests(Gamer.SignedInGamers[PlayerIndex.One], host);
+            });
+            Assert.True(game.RunUntilTop("OnlineLobbyScreen"));
+            Assert.Equal(new[] { "Invite Player", "Character " }, MenuTexts());
+
+            // the host leaves: the first guest hosts, and the game's lobby stays a guest's
+            game.OnGameThread(() => host.Dispose());
+            game.Run(2);
+            Assert.True(game.OnGameThread(() => first_guest.IsHost));
+            Assert.Equal(new[] { "Invite Player", "Character " }, MenuTexts());
+
+            // the first guest leaves: the game's player hosts, and its lobby is now the host's
+            game.OnGameThread(() => first_guest.Dispose());
+            game.Run(2);
+            Assert.True(game.OnGameThread(() => OnlineMultiplayerManager.IsHostMachine()));
+            Assert.Equal(new[] { "Start", "Invite Player", "Character " }, MenuTexts());
+        }
+
+        [Fact]
         public void AnOpenLobbyIsHostedForQuickMatchAndLeavingItAsksFirstAndEndsTheSession()
         {
             GoToOnlineMenu();
@@ -369,6 +397,17 @@ namespace ZombieDeathQuota.Tests.Online
         {
             object lobby = game.TopScreen;
             return (CharacterSelector)lobby.GetType().GetField("player" + player + "Character", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lobby);
+        }
+
+        /// <summary>The top screen's menu entries (the lobby's).</summary>
+        string[] MenuTexts()
+        {
+            return game.OnGameThread(() =>
+            {
+                object lobby = game.TopScreen;
+                var entries = (System.Collections.IEnumerable)lobby.GetType().BaseType.GetProperty("MenuEntries", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lobby);
+                return entries.Cast<object>().Select(entry => (string)entry.GetType().GetProperty("Text").GetValue(entry)).ToArray();
+            });
         }
 
         static string MessageText(object message_box)
