@@ -178,8 +178,7 @@ namespace ContentWriter
 				WriteModel(Path.Combine(contentDir, asset + ".xnb"), GameType("ReflectiveReader", "WeaponModel"), asset, false,
 					Parts(Box(-0.03f, -0.05f, -length, 0.03f, 0.05f, 0)));
 			}
-			Xnb.Write(Path.Combine(contentDir, ModelTexture + ".xnb"), Names("Texture2DReader"),
-				w => WriteTexture(w, SurfaceFormat.Color, 4, 4, Enumerable.Repeat((byte)255, 4 * 4 * 4).ToArray()));
+			Textures.Write(Path.Combine(contentDir, ModelTexture + ".xnb"), 4, 4);
 			WriteZombie(Path.Combine(contentDir, "Zombie.xnb"));
 		}
 
@@ -346,7 +345,7 @@ namespace ContentWriter
 		}
 
 		/// <summary>A Texture2D (Texture2DReader) of one mip level.</summary>
-		static void WriteTexture(BinaryWriter w, SurfaceFormat format, int width, int height, byte[] pixels)
+		internal static void WriteTexture(BinaryWriter w, SurfaceFormat format, int width, int height, byte[] pixels)
 		{
 			w.Write((int)format);
 			w.Write(width);

@@ -2,12 +2,13 @@
 // (transparent ones would hide the tinted UI). Sizes cover the source rectangles the code draws from; 64x64 otherwise.
 using System;
 using System.IO;
+using Microsoft.Xna.Framework.Graphics;
 
 namespace ContentWriter
 {
 	static class Textures
 	{
-		// name, width, height; names the code doesn't give (UIRenderer's six, ScreenManager's "blank") are chosen here
+		// name, width, height
 		static readonly (string Name, int Width, int Height)[] Game =
 		{
 			// preloaded by the game; MessageBoxScreen
@@ -49,17 +50,9 @@ namespace ContentWriter
 		/// <summary>An opaque white texture for Texture2DReader: SurfaceFormat.Color, one mip level.</summary>
 		public static void Write(string path, int width, int height)
 		{
-			Xnb.Write(path, new[] { "Microsoft.Xna.Framework.Content.Texture2DReader" }, w =>
-			{
-				byte[] pixels = new byte[width * height * 4];
-				Array.Fill(pixels, (byte)255);
-				w.Write(0);				// SurfaceFormat.Color
-				w.Write(width);
-				w.Write(height);
-				w.Write(1);				// mip levels
-				w.Write(pixels.Length);
-				w.Write(pixels);
-			});
+			byte[] pixels = new byte[width * height * 4];
+			Array.Fill(pixels, (byte)255);
+			Xnb.Write(path, Models.Names("Texture2DReader"), w => Models.WriteTexture(w, SurfaceFormat.Color, width, height, pixels));
 		}
 	}
 }
