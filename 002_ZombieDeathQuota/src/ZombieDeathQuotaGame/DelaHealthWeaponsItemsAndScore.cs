@@ -759,7 +759,7 @@ namespace ZombieDeathQuota
 
         public void RestrictNumberOfGrenadesCarriedByMartialArtsMaster()
         {
-            int mastercap = (SniperTransitionEndValue);
+            int mastercap = 10;
             if (player_NumGrenadeCarried > mastercap) { player_NumGrenadeCarried = mastercap; }
         }
 
@@ -858,7 +858,7 @@ namespace ZombieDeathQuota
         //UI public retrievers, read don't write
         public int UI_GetPlayer_HealthLevel() { return player_Health; }
         public int UI_GetPlayer_NumGrenadesCarried() { return player_NumGrenadeCarried; }
-        public int UI_GetPlayer_NumGrenadesCarried_Maximum() { return SniperTransitionEndValue; }
+        public int UI_GetPlayer_NumGrenadesCarried_Maximum() { return 10; }
         public int UI_GetPlayer_NumFirstAidPacksCarried() { return player_NumFirstAidPacksCarried; }
         public int UI_GetPlayer_NumBiohazardContainersCollected() { return stats_NumBiohazardContainersCollected; }
         public int UI_GetPlayer_NumZombiesKilled() { return stats_NumGreenZombiesDeaths + stats_NumRedZombiesDeaths; }
@@ -1002,16 +1002,16 @@ namespace ZombieDeathQuota
 
         private void TakeDamage_Explosion(bool robo_exploder_else_plasma)
         {
-            int explosion_damage = player_MaxNumGrenadeCarried;
+            int explosion_damage = 20;
             if (parentPlayer.IsInvulnerable()) { return; } //omit damage, death included
 
             if (robo_exploder_else_plasma)
             {
-                explosion_damage = player_MaxNumGrenadeCarried;
+                explosion_damage = 20;
             }
             else
             {
-                explosion_damage = SniperTransitionEndValue;
+                explosion_damage = 10;
             }
             
             bool wasalive = player_Health > 0;
@@ -1039,13 +1039,13 @@ namespace ZombieDeathQuota
 
             if (num_frames_falling >= 19)
             {
-                player_Health -= FadeToRedDuration;
-                Stats_HasLostHealth(FadeToRedDuration);
+                player_Health -= 60;
+                Stats_HasLostHealth(60);
             }
             else
             {
-                player_Health -= SniperTransitionEndValue;
-                Stats_HasLostHealth(SniperTransitionEndValue);
+                player_Health -= 10;
+                Stats_HasLostHealth(10);
             }
             
             if (player_Health <= 0)
