@@ -56,6 +56,8 @@ namespace ZombieDeathQuota.Tests.Game
                 Assert.False(Levels.HasFinishedLevel(2, false));
                 Assert.Equal(0, saved.GetLastLevelZeroBasedNotCompleted_OnlySilver(false));
                 Assert.Equal(0, saved.GetLastLevelZeroBasedNotCompleted_OnlySilver(true));
+                // after a win the round-up offers the next level unless it is won already, in co-op by its co-op finish
+                Assert.Equal((2, 1), (saved.GetNextLevelZeroBasedNotCompleted(1, false), saved.GetNextLevelZeroBasedNotCompleted(1, true)));
             }
             finally
             {

@@ -368,7 +368,8 @@ namespace ZombieDeathQuota
 			{
 				if (i_current_level < 5)
 				{
-					if (savesLevels[i_current_level + 1].levelFinished_Silver == false)
+					bool next_level_finished = is_two_player_coop ? savesLevels[i_current_level + 1].levelFinished_TwoPlayerCoop : savesLevels[i_current_level + 1].levelFinished_Silver;
+					if (next_level_finished == false)
 					{
 						// next level not started so go with increment
 						return i_current_level + 1;
