@@ -12,7 +12,7 @@ namespace ZombieDeathQuota
 
         public EvacHeliHangingPointBlender(SplitscreenPlayer name)
         {
-            characterName = SplitscreenPlayer.One_LHS_Della;
+            characterName = name;
         }
 
         public void Reset()
