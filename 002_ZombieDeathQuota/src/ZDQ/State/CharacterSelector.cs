@@ -227,7 +227,7 @@ namespace ZombieDeathQuota
         {
             CharacterSelectorNames name = GetCurrentlySelectedCharacter();
 
-            if ((int)name == 0)
+            if (name == CharacterSelectorNames.C1_Bryce)
                 return "Bryce";
             else if (name == CharacterSelectorNames.C2_Knox)
                 return "Knox";

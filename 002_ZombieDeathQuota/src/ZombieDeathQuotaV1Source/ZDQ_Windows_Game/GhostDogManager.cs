@@ -105,7 +105,7 @@ namespace ZombieDeathQuota
 
                 if (World.IsTwoPlayerGame())
                 {
-                    player_to_use = (SplitscreenPlayer) (GenerateRandom.Bool() ? 0 : 1);
+                    player_to_use = GenerateRandom.Bool() ? SplitscreenPlayer.One_LHS_Della : SplitscreenPlayer.Two_RHS_Eric;
                 }
 
                 HellHoundMood mood = DecideDogSpawnType();

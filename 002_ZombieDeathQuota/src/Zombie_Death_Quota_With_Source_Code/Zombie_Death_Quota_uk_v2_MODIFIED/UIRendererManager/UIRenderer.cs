@@ -194,7 +194,7 @@ namespace ZombieDeathQuota
 
 			Stereo3D.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
-			Dela current_delaplayer = (int)player_view == 0 ? World.delaPlayer1 : World.ericPlayer2;
+			Dela current_delaplayer = player_view == SplitscreenPlayer.One_LHS_Della ? World.delaPlayer1 : World.ericPlayer2;
 
 			WeaponNames wep = current_delaplayer.GetCurrentWeapon_Type();
 
@@ -323,7 +323,7 @@ namespace ZombieDeathQuota
 
 			Stereo3D.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
-			Dela current_delaplayer = (int)player_view == 0 ? World.delaPlayer1 : World.ericPlayer2;
+			Dela current_delaplayer = player_view == SplitscreenPlayer.One_LHS_Della ? World.delaPlayer1 : World.ericPlayer2;
 
 			WeaponNames wep = current_delaplayer.GetCurrentWeapon_Type();
 
@@ -511,7 +511,7 @@ namespace ZombieDeathQuota
 		{
 			int offset_by = highlightBioHaz.HACK_GetOffsetMultiplayer() - 8;
 
-			if ((int)player_view == 0)
+			if (player_view == SplitscreenPlayer.One_LHS_Della)
 			{
 				DrawGameplayElement_TextGlow(alpha, highlightBioHaz.GetBrightness(), new Vector2(1208 + offset_by, 117), highlightBioHaz.HACK_GetScaleMultiplayer());
 			}
