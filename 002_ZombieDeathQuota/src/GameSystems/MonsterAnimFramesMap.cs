@@ -55,7 +55,7 @@ public const int HeadlessIndexOffset = 39;
 				else
 				if (i >= MonsterAnimFramesMap.Num_Walk_Frames)
 				{
-						i = MonsterAnimFramesMap.Num_Attack_Frames;
+						i = MonsterAnimFramesMap.Num_Walk_Frames-1;
 				}
 
         // 10, 11, 12, 13 14 15 16 17 18 19 20 >> walk
@@ -77,7 +77,7 @@ public const int HeadlessIndexOffset = 39;
 				else
 				if (i >= MonsterAnimFramesMap.Num_Run_Frames)
 				{
-						i = MonsterAnimFramesMap.Num_Attack_Frames;
+						i = MonsterAnimFramesMap.Num_Run_Frames-1;
 				}
 
 				return 20 + (i);
@@ -97,7 +97,7 @@ public const int HeadlessIndexOffset = 39;
 				else
 				if (i >= MonsterAnimFramesMap.Num_Crawling_Frames)
 				{
-						i = MonsterAnimFramesMap.Num_Attack_Frames;
+						i = MonsterAnimFramesMap.Num_Crawling_Frames-1;
 				}
 
 				// from 92 up towards 104

@@ -97,17 +97,17 @@ namespace ZombieDeathQuota
         void ValidateIndex_KeepAtEnds(ref int iX, ref int iY, ref int iZ)
         {
             if (iX < 0) iX = 0;
-            else if (iX >= MaxNumberOfPickupsPerDrawCall) iX = MaxNumberOfPickupsPerDrawCall - 1;
+            else if (iX >= 200) iX = 200 - 1;
             if (iY < 0) iY = 0;
             else if (iY >= 50) iY = 50 - 1;
             if (iZ < 0) iZ = 0;
-            else if (iZ >= MaxNumberOfPickupsPerDrawCall) iZ = MaxNumberOfPickupsPerDrawCall - 1;
+            else if (iZ >= 200) iZ = 200 - 1;
         }
 
         public int ConvertSpatialIndex(int iX, int iY, int iZ)
         {
             ValidateIndex_KeepAtEnds(ref iX, ref iY, ref iZ);
-            int index = iX + (iZ * MaxNumberOfPickupsPerDrawCall) + (MaxNumberOfPickupsPerDrawCall * MaxNumberOfPickupsPerDrawCall * iY);
+            int index = iX + (iZ * 200) + (200 * 200 * iY);
             return index;
         }
 

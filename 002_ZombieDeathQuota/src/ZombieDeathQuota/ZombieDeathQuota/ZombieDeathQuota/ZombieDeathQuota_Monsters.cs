@@ -409,7 +409,7 @@ namespace ZombieDeathQuota
             {
                 int f_height_above_start_loc       = 210; // lowest
                 int f_height_difference_per_loop   = 0;   // goingup
-                int f_number_drone_loops           = MaxNumberDrones;      // how many times to do the height difference vs.moving
+                int f_number_drone_loops           = 10;      // how many times to do the height difference vs.moving
                 int f_movement_after_height_loops  = 0;
                 
                 droneShips[indexDrone].PlaceIntoWorld(PlayerBadgesLevelsScoringAndSettings.droneLocations[indexDronePosition].GetCenteOfCubeVec3(),

@@ -178,7 +178,7 @@ namespace ZombieDeathQuota
 		
 		public void StartHazeAnimation_ZombiePunch()
 		{
-			int dur = MaxSplatterEffects;
+			int dur = 10;
 			float str = 0.391125f;
 			
 			
@@ -660,7 +660,7 @@ namespace ZombieDeathQuota
 			
 			
 			
-			int numSplats = GenerateRandom.Integer(MaxSplatterEffects,14);
+			int numSplats = GenerateRandom.Integer(10,14);
 			for( int a=0 ; a < numSplats ; ++a )
 			{
 				angle = ( GenerateRandom.FloatPositiveOrNegative(0.25f/numSplats) + ((float)a/(float)numSplats) ) * MathHelper.TwoPi;
