@@ -130,8 +130,8 @@ namespace ZombieDeathQuota
 
 			var color1 = new Color(alpha, alpha, alpha, alpha);
 
-			var widget_xpos = -26;
-			var widget_ypos = -24;
+			var widget_xpos = -24;
+			var widget_ypos = -26;
 
 			var veryalpha = 0.8f * alpha;
 			var clip_color = new Color(veryalpha, veryalpha, veryalpha, alpha);
@@ -141,7 +141,7 @@ namespace ZombieDeathQuota
 
 			if (gname == UIGameplayElementNames.Pistol)
 			{
-				widget_xpos = -20;
+				widget_ypos = -20;
 				clip_right_px = -17;
 			}
 			else if (gname == UIGameplayElementNames.FlameThrower)
@@ -153,8 +153,8 @@ namespace ZombieDeathQuota
 			spriteBatch.Draw(
 					uiGameplayElementsTex, 
 					new Vector2(
-						panel_xx + widget_ypos,
-						panel_yy + widget_xpos), 
+						panel_xx + widget_xpos,
+						panel_yy + widget_ypos), 
 					UIGameplayElementWidgets.Get(gname),
 					color1,
 					0.0f,
