@@ -782,7 +782,7 @@ namespace ZombieDeathQuota
 
         public static void LoadAndInitialiseShadowRenderer(GraphicsDevice graphicsDev, ContentManager content, ZombieLevelFile zombielevel)
         {
-            shadowRenderer.LoadAndInitialise(graphicsDevice, contentManager, zombielevel);
+            shadowRenderer.LoadAndInitialise(graphicsDev, content, zombielevel);
         }
 
         private static WeaponModel GetWeapon(WeaponNames name)
