@@ -427,7 +427,7 @@ namespace ZombieDeathQuota
 
                 flamingZombieMusicCounter--;
 
-                int num = (int) Math.Min( flamingZombieMusicCounter, 120 );
+                int num = Math.Min( flamingZombieMusicCounter, 120 );
                 float vol = num / 120.0f;
                 vol *= 50.0f;
 

@@ -232,7 +232,7 @@ namespace ZombieDeathQuota
             }
 
             numBulletsLeftInCartridge = maxCartridgeCapacity;
-            numRucksackBulletsLeft += (int)((float)maxRucksackBulletsCarried * (float)percent_increase);
+            numRucksackBulletsLeft += (int)((float)maxRucksackBulletsCarried * percent_increase);
 
             if (numRucksackBulletsLeft > maxRucksackBulletsCarried)
                 numRucksackBulletsLeft = maxRucksackBulletsCarried;

@@ -344,7 +344,7 @@ namespace ZombieDeathQuota
             if (sniper_draw_transition < 0.001f)
                 return;
            
-            Rectangle rect = new Rectangle(0, 0,(int) 1280,(int) 720);
+            Rectangle rect = new Rectangle(0, 0, 1280, 720);
 
             Stereo3D.Begin();
 
@@ -352,7 +352,7 @@ namespace ZombieDeathQuota
             {
                 int zoom_bonus = -175; //The zoom bonus for a 2player game. To make the scope a bit bigger.
                 spriteBatch.Draw(sniperScopeTex, rect,
-                new Rectangle((int)(256 + zoom_bonus / 2), (int)(0 + zoom_bonus / 2), (int)(512 - zoom_bonus), (int)(512 - zoom_bonus)),
+                new Rectangle(256 + zoom_bonus / 2, 0 + zoom_bonus / 2, 512 - zoom_bonus, 512 - zoom_bonus),
                 new Color(sniper_draw_transition, sniper_draw_transition, sniper_draw_transition, sniper_draw_transition));
             }
             else
