@@ -51,5 +51,26 @@ namespace ZombieDeathQuota.Tests.Play
             game.Run(1);
             Assert.Equal(before - 10, Health);
         }
+
+        [Fact]
+        public void ADroneFiresAtTheSecondPlayerWhileTheFirstIsOutOfItsSight()
+        {
+            Play.StartCoopLevel(game);
+            Dela player2 = World.ericPlayer2;
+
+            // no robots; player one under the flyover, far off and hidden from the drone; player two in the open 6 m from it
+            object ships = typeof(DroneManager).GetField("droneShips", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(World.droneManager);
+            FieldInfo drone_position = typeof(DroneShip).GetField("position", BindingFlags.Instance | BindingFlags.NonPublic);
+            DroneShip drone = game.OnGameThread(() => ((DroneShip[])ships).First(d => d.IsActive() && ((Vector3)drone_position.GetValue(d)).Y < 14f));
+            game.OnGameThread(() =>
+            {
+                Vector3 at = (Vector3)drone_position.GetValue(drone);
+                player.SetPosition(new Vector3(31.5f, 2.7f, 170.5f));
+                player2.SetPosition(new Vector3(at.X + 6f, player2.GetPosition().Y, at.Z));
+                MonsterManager.ClearZombies_AlsoReturnEmittersFromZombies();
+            });
+            Assert.True(game.RunUntil(() => player2.healthWeaponsAndItems.player_Health < 99, 300));
+            Assert.Equal(89, game.OnGameThread(() => player2.healthWeaponsAndItems.player_Health));
+        }
     }
 }

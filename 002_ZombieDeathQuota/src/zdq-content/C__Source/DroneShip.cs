@@ -172,13 +172,13 @@ namespace ZombieDeathQuota
             if (firingPlasma == true)
             { return; }
 
+            plasmaTarget = player_side;
             if (CanSeePlayerRoughly() == false)
             {
                 return;
             }
 
             firingPlasma = true;
-            plasmaTarget = player_side;
             plasmaCounter = 0;
             plasmaRotation = 0.0f;
 
