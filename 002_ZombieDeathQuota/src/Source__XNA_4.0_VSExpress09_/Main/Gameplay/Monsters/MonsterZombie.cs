@@ -243,20 +243,20 @@ namespace ZombieDeathQuota
             if (shieldVisible == false)
                 return;
 
-            float shield_opacity = 1f;
+            float shield_height_top = 1f;
             float shield_height_max = 1f;
-            float shield_rad = 0.4f;
+            float shield_opacity = 0.4f;
 
-            float shield_centre = 0.59f;
+            float shield_rad = 0.59f;
 
             if (state == ZombieStates.Taunt && tauntType == 1)
-                shield_centre = 0.68f;
+                shield_rad = 0.68f;
 
             shield_height_max = shieldHeight * 2f;
 
-            shield_opacity = shield_height_max + 0.5f;
+            shield_height_top = shield_height_max + 0.5f;
 
-            Renderer.zoneRenderer.AddZoneToBeRendered(position, Color.LightBlue, shield_centre, shield_height_max, shield_opacity, shield_rad);
+            Renderer.zoneRenderer.AddZoneToBeRendered(position, Color.LightBlue, shield_rad, shield_height_max, shield_height_top, shield_opacity);
         }
 
         private void AddShadow()
