@@ -11,7 +11,7 @@ namespace ZombieDeathQuota
     /// </summary>
     public class ActiveAmmo
     {
-        public SplitscreenPlayer playerOwner = SplitscreenPlayer.Dela1;
+        public SplitscreenPlayer playerOwner = SplitscreenPlayer.One_LHS_Della;
 
         // These are set when a shot is initialised, but if we are not firing anything painful (e.g. flame thrower is on)
         // this can be 0 for most or all of the time.

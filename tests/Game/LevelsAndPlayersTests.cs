@@ -67,13 +67,9 @@ namespace ZombieDeathQuota.Tests.Game
         }
 
         [Fact]
-        public void EverySpellingOfPlayerOneSelectsPlayerOnesView()
+        public void PlayerOneByNameOrNumberSelectsPlayerOnesView()
         {
-            SplitscreenPlayer[] player_one =
-            {
-                SplitscreenPlayer.One_LHS_Della, SplitscreenPlayer.One_LHS_Dela, SplitscreenPlayer.One_LHS_Bex,
-                SplitscreenPlayer.One, SplitscreenPlayer.Dela1, SplitscreenPlayer.Player1, (SplitscreenPlayer)0,
-            };
+            SplitscreenPlayer[] player_one = { SplitscreenPlayer.One_LHS_Della, (SplitscreenPlayer)0 };
             const int start_point = 1;
             Vector3 player_one_cube = Levels.GetStartLocationInt3_Player1(start_point).GetCenteOfCubeVec3();
 

@@ -61,7 +61,7 @@ namespace ZombieDeathQuota
 
         private bool ShouldWeDrawGamertags(SplitscreenPlayer player_side)
         {
-            if (player_side == SplitscreenPlayer.One) {
+            if (player_side == SplitscreenPlayer.One_LHS_Della) {
                 if (World.delaPlayer1.onlineExtraInfo.IsXRayVisionActive())
                     return true;
 

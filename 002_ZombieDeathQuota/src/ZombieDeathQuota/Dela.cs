@@ -271,7 +271,7 @@ namespace ZombieDeathQuota
 
             if (viewScoreboard == true)
             {
-                if (this.playerNameAndView == SplitscreenPlayer.One_LHS_Bex)
+                if (this.playerNameAndView == SplitscreenPlayer.One_LHS_Della)
                 {
                     World.delaPlayer1.onlineExtraInfo.scoreMenuButtonDown = true;
                 }
@@ -280,7 +280,7 @@ namespace ZombieDeathQuota
                     World.ericPlayer2.onlineExtraInfo.scoreMenuButtonDown = true;
                 }
             }
-            else if (this.playerNameAndView == SplitscreenPlayer.One_LHS_Bex)
+            else if (this.playerNameAndView == SplitscreenPlayer.One_LHS_Della)
             {
                 World.delaPlayer1.onlineExtraInfo.scoreMenuButtonDown = false;
             }
@@ -1106,7 +1106,7 @@ namespace ZombieDeathQuota
         private void IncrementDeathsFromPiranhas()
         {
             SessionMember member = OnlineMultiplayerManager.sessionMember_FirstLocalPlayer;
-            if (this.playerNameAndView == SplitscreenPlayer.One_LHS_Bex)
+            if (this.playerNameAndView == SplitscreenPlayer.One_LHS_Della)
             {
                 member = OnlineMultiplayerManager.sessionMember_FirstLocalPlayer;
             }
@@ -1210,7 +1210,7 @@ namespace ZombieDeathQuota
         {
             SessionMember member = null;
 
-            if (this.playerNameAndView == SplitscreenPlayer.One_LHS_Bex)
+            if (this.playerNameAndView == SplitscreenPlayer.One_LHS_Della)
             {
                 member = OnlineMultiplayerManager.sessionMember_FirstLocalPlayer;
             }
@@ -2978,7 +2978,7 @@ namespace ZombieDeathQuota
 
         private BloodHazeRenderer GetOurBloodHazeRenderer()
         {
-            if (this.playerNameAndView == SplitscreenPlayer.One_LHS_Bex)
+            if (this.playerNameAndView == SplitscreenPlayer.One_LHS_Della)
             {
                 return Renderer.bloodHazeRenderer;
             }
@@ -4620,7 +4620,7 @@ namespace ZombieDeathQuota
 
         public ActiveAmmo GetThisPlayersActiveAmmo()
         {
-            if (this.playerNameAndView == SplitscreenPlayer.One_LHS_Bex)
+            if (this.playerNameAndView == SplitscreenPlayer.One_LHS_Della)
             {
                 return World.activeAmmo;
             }
@@ -4632,7 +4632,7 @@ namespace ZombieDeathQuota
         {
             int index = 0;
             
-            if (this.playerNameAndView == SplitscreenPlayer.One_LHS_Bex)
+            if (this.playerNameAndView == SplitscreenPlayer.One_LHS_Della)
             {
                 index = ScreenManager.Input_HACK_Player1.controllingPlayerIndex;
             }

@@ -62,7 +62,7 @@ namespace ZombieDeathQuota
         {
             if (World.IsTwoPlayerGame())
             {
-                if (player_view == SplitscreenPlayer.One_LHS_Dela)
+                if (player_view == SplitscreenPlayer.One_LHS_Della)
                 {
                     DrawDudesTest(player_view, World.delaPlayer1, World.ericPlayer2);
                 }

@@ -259,7 +259,7 @@ namespace ZombieDeathQuota
         {
             Vector3 v;
             v = new Vector3();
-            if (player_name == SplitscreenPlayer.Player1)
+            if (player_name == SplitscreenPlayer.One_LHS_Della)
             {
                 //get player one location.
                 CanvasInt3 c = PlayerBadgesLevelsScoringAndSettings.GetStartLocationInt3_Player1(i);

@@ -393,7 +393,7 @@ namespace ZombieDeathQuota
             {
                 //Drawing Highlight which is turned off when on the heli.
                 bool draw_this_players_highlight = true;                                
-                if ((player_view == SplitscreenPlayer.One_LHS_Dela) && (World.delaPlayer1.evacuationSuccessOnBoardHeli == true))
+                if ((player_view == SplitscreenPlayer.One_LHS_Della) && (World.delaPlayer1.evacuationSuccessOnBoardHeli == true))
                     draw_this_players_highlight = false;
                 if ((player_view == SplitscreenPlayer.Two_RHS_Eric) && (World.ericPlayer2.evacuationSuccessOnBoardHeli == true))
                     draw_this_players_highlight = false;                    
@@ -939,7 +939,7 @@ namespace ZombieDeathQuota
             //Otherwise only player one is drawn.
             if(World.IsTwoPlayerGame() == true)
             {
-                if(player_view == SplitscreenPlayer.One_LHS_Dela)
+                if(player_view == SplitscreenPlayer.One_LHS_Della)
                 {
                     dudeRenderer.DrawDudeModel_OnlineVersion(player_view, World.delaPlayer1);
                 }
