@@ -51,9 +51,6 @@ namespace ZombieDeathQuota
         SkullSmall,
         SkullPixel,
         WhiteSquare,
-
-        // the torch's hud widget, by its other name
-        Button_Torch_Shine = Torch_Shine, Button_Torch = Torch_NoShine,
     }
 
     /// <summary>

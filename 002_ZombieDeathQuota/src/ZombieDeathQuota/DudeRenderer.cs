@@ -87,7 +87,7 @@ namespace ZombieDeathQuota
             model_effect.Alpha = alpha;
 
 
-            if (character_name == CharacterSelectorNames.C1_Dela)
+            if (character_name == CharacterSelectorNames.C1_Bryce)
                 model_effect.Texture = player1Tex;
             else if (character_name == CharacterSelectorNames.C2_Knox)
                 model_effect.Texture = player2Tex;
@@ -152,7 +152,7 @@ namespace ZombieDeathQuota
             model_effect.FogEnd = Renderer.GetGlobalGraphicSettings_FogEnd_Arm();
 
             CharacterSelectorNames model_to_draw_name = other_player_model_to_draw.GetPlayerSkin();
-            if (model_to_draw_name == CharacterSelectorNames.C1_Dela)
+            if (model_to_draw_name == CharacterSelectorNames.C1_Bryce)
                 model_effect.Texture = player1Tex;
             else if (model_to_draw_name == CharacterSelectorNames.C2_Knox)
                 model_effect.Texture = player2Tex;

@@ -9,8 +9,6 @@ namespace ZombieDeathQuota
         C2_Knox = 1,
         C3_Calder = 2,
         C4_Ozzie = 3,
-
-        C1_Dela = C1_Bryce,
     }
 
     /// <summary>

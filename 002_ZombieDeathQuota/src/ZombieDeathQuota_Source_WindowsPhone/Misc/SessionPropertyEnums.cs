@@ -10,14 +10,6 @@ namespace ZombieDeathQuota
     }
 
     /// <summary>
-    /// Another name for SPKeys, used by OnlineMultiplayerManager.
-    /// </summary>
-    public enum SPSessionProperty
-    {
-        LobbyPrivacy = (int)SPKeys.LobbyPrivacyKEY,
-    }
-
-    /// <summary>
     /// The value stored in the session's GameTypeKEY slot.
     /// </summary>
     public enum SPGameTypes

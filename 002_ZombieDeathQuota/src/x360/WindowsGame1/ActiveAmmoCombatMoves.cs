@@ -88,7 +88,7 @@ namespace ZombieDeathQuota
 
 		internal void SetActiveCombatMoveHitbox_Punch(BoundingSphere boundingSphere, BoundingSphere boundingSphere2, BoundingSphere boundingSphere3, Vector3 dela_direction, bool is_grenade_punch)
 		{
-			activeCombatMove = is_grenade_punch ? CombatMoveNames.Grenade : CombatMoveNames.Punch;
+			activeCombatMove = is_grenade_punch ? CombatMoveNames.GrenadePunch : CombatMoveNames.Punch;
 			hitSphere1 = boundingSphere;
 			hitSphere2 = boundingSphere2;
 			hitSphere3 = boundingSphere3;

@@ -9,7 +9,5 @@ namespace ZombieDeathQuota
 		Punch,
 		Push,
 		GrenadePunch,
-
-		Grenade = GrenadePunch,
 	}
 }

@@ -832,7 +832,7 @@ namespace ZombieDeathQuota
             }
             
             Vector3 global_light = new Vector3(light_amount);
-            if(character_skin == CharacterSelectorNames.C1_Dela)            
+            if(character_skin == CharacterSelectorNames.C1_Bryce)            
                 effect.Texture = dudeRenderer.player1Tex;            
             else if(character_skin == CharacterSelectorNames.C2_Knox)
                 effect.Texture = dudeRenderer.player2Tex;

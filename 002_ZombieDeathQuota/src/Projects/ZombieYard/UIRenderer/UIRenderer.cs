@@ -803,7 +803,7 @@ namespace ZombieDeathQuota
 				float alpha,
 				bool shine)
 		{
-			UIWidgetsNames wname = shine ? UIWidgetsNames.Button_Torch_Shine : UIWidgetsNames.Button_Torch;
+			UIWidgetsNames wname = shine ? UIWidgetsNames.Torch_Shine : UIWidgetsNames.Torch_NoShine;
 
 			int panel_nudge = -6;
 			int panel_nudge_grenade_launcher = 26;
@@ -863,7 +863,7 @@ namespace ZombieDeathQuota
 				float alpha,
 				bool shine)
 		{
-			UIWidgetsNames wname = shine ? UIWidgetsNames.Button_Torch_Shine : UIWidgetsNames.Button_Torch;
+			UIWidgetsNames wname = shine ? UIWidgetsNames.Torch_Shine : UIWidgetsNames.Torch_NoShine;
 
 			int panel_nudge = -6;
 			int panel_nudge_grenade_launcher = 26;

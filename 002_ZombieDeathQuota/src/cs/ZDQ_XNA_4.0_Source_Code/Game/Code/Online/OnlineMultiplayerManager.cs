@@ -124,7 +124,7 @@ namespace ZombieDeathQuota
         {
             try
             {
-                SPLobbyPrivacy privacy = (SPLobbyPrivacy)networkSession.SessionProperties[(int)(SPSessionProperty.LobbyPrivacy)].Value;
+                SPLobbyPrivacy privacy = (SPLobbyPrivacy)networkSession.SessionProperties[(int)(SPKeys.LobbyPrivacyKEY)].Value;
                 switch (privacy)
                 {
                     case SPLobbyPrivacy.FriendsAndInvitesLobby:
