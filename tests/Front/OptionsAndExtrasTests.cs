@@ -36,7 +36,7 @@ namespace ZombieDeathQuota.Tests.Front
                 game.Tap(Buttons.B);
                 Assert.True(game.RunUntilTop("MainMenuScreen"));
 
-                Assert.Equal((JoypadSensitivityOnlineMP.High, false), (player_one.Sensitivity, player_one.UpIsUp));
+                Assert.Equal((JoypadSensitivity.High, false), (player_one.Sensitivity, player_one.UpIsUp));
                 PlayerSavedSettings on_file = new PlayerSavedSettings();
                 LoadSaveHelpers.Load_ZombieDeathQuotaFile(on_file);
                 Assert.Equal(((int)JoypadSensitivity.High, false),
@@ -45,7 +45,7 @@ namespace ZombieDeathQuota.Tests.Front
                 // a restart: player one's settings as a new game has them, then the boot
                 game.OnGameThread(() =>
                 {
-                    player_one.Sensitivity = JoypadSensitivityOnlineMP.Medium;
+                    player_one.Sensitivity = JoypadSensitivity.Medium;
                     player_one.UpIsUp = true;
                     Levels.savedSettings.ClearToDefaults();
                     LoadingScreen.Load(ScreenManager.GetGlobalScreenManager(), false, null, new BackgroundScreen(), new BootScreen());
@@ -54,14 +54,14 @@ namespace ZombieDeathQuota.Tests.Front
 
                 game.OpenFromMainMenu(FrontEnd.Options, "OptionsMenuScreen");
                 Assert.Equal(new[] { "Sensitivity High", "Look Up Pull Back" }, game.MenuTexts());
-                Assert.Equal((JoypadSensitivityOnlineMP.High, false), (player_one.Sensitivity, player_one.UpIsUp));
+                Assert.Equal((JoypadSensitivity.High, false), (player_one.Sensitivity, player_one.UpIsUp));
             }
             finally
             {
                 game.OnGameThread(() =>
                 {
                     Levels.SetUserSettingsFromOptionSettings(true, false, JoypadSensitivity.Medium);
-                    player_one.Sensitivity = JoypadSensitivityOnlineMP.Medium;
+                    player_one.Sensitivity = JoypadSensitivity.Medium;
                     player_one.UpIsUp = true;
                 });
             }

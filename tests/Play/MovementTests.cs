@@ -30,7 +30,7 @@ namespace ZombieDeathQuota.Tests.Play
         {
             Dela player = World.delaPlayer1;
             DellaOnlineExtra options = player.onlineExtraInfo;
-            JoypadSensitivityOnlineMP sensitivity_before = game.OnGameThread(() => options.Sensitivity);
+            Sensitivity sensitivity_before = game.OnGameThread(() => options.Sensitivity);
             bool up_is_up_before = game.OnGameThread(() => options.UpIsUp);
             var saved_before = game.OnGameThread(() => PlayerBadgesLevelsScoringAndSettings.savedSettings.savesUserSettings);
             bool saved_up_is_up = saved_before.isPushupToLookup;

@@ -646,7 +646,7 @@ namespace ZombieDeathQuota
 
 
 
-            JoypadSensitivityOnlineMP joypadSensiEnum = this.onlineExtraInfo.Sensitivity;
+            JoypadSensitivity joypadSensiEnum = this.onlineExtraInfo.Sensitivity;
 
             float joypad_sensitivity_left_right = 0.5f;
 
@@ -654,28 +654,28 @@ namespace ZombieDeathQuota
             float smoothRateUpDown = 3.5f;
             float smoothRateLeftRight = 4.8f;
 
-            if (joypadSensiEnum == JoypadSensitivityOnlineMP.VeryLow)
+            if (joypadSensiEnum == JoypadSensitivity.VeryLow)
             {
                 joypad_sensitivity_left_right = 0.3f;
 
                 smoothRateUpDown = 3.0f;
                 smoothRateLeftRight = 3.0f;
             }
-            else if (joypadSensiEnum == JoypadSensitivityOnlineMP.Medium)
+            else if (joypadSensiEnum == JoypadSensitivity.Medium)
             {
                 joypad_sensitivity_left_right = 0.55f;
 
                 smoothRateUpDown = 3.0f;
                 smoothRateLeftRight = 3.0f;
             }
-            else if (joypadSensiEnum == JoypadSensitivityOnlineMP.High)
+            else if (joypadSensiEnum == JoypadSensitivity.High)
             {
                 joypad_sensitivity_left_right = 0.7f;
 
                 smoothRateUpDown = 3.0f;
                 smoothRateLeftRight = 3.0f;
             }
-            else if (joypadSensiEnum == JoypadSensitivityOnlineMP.VeryHigh)
+            else if (joypadSensiEnum == JoypadSensitivity.VeryHigh)
             {
                 joypad_sensitivity_left_right = 0.9f;
 

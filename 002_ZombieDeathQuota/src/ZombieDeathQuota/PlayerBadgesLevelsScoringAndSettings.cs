@@ -848,7 +848,7 @@ namespace ZombieDeathQuota
         {
             LoadSaveHelpers.Load_ZombieDeathQuotaFile(savedSettings);
             World.delaPlayer1.onlineExtraInfo.UpIsUp = IsJoypadPushUpToLookUp();
-            World.delaPlayer1.onlineExtraInfo.Sensitivity = (JoypadSensitivityOnlineMP)GetJoypadSensitivity();
+            World.delaPlayer1.onlineExtraInfo.Sensitivity = GetJoypadSensitivity();
         }
         public static void SaveFile()
         {

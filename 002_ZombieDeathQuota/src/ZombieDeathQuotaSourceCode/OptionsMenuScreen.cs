@@ -128,12 +128,12 @@ namespace GameStateManagement
         {
             if (this.ScreenManager.DoesItMatchPlayerOnesContollerIndex(player_index) == true)
             {
-                ZombieDeathQuota.World.delaPlayer1.onlineExtraInfo.Sensitivity = (ZombieDeathQuota.JoypadSensitivityOnlineMP)sensitivity;
+                ZombieDeathQuota.World.delaPlayer1.onlineExtraInfo.Sensitivity = (JoypadSensitivity)sensitivity;
                 ZombieDeathQuota.World.delaPlayer1.onlineExtraInfo.UpIsUp = up_is_up;
             }
             else if (this.ScreenManager.DoesItMatchPlayerTwosContollerIndex(player_index) == true)
             {
-                ZombieDeathQuota.World.ericPlayer2.onlineExtraInfo.Sensitivity = (ZombieDeathQuota.JoypadSensitivityOnlineMP)sensitivity;
+                ZombieDeathQuota.World.ericPlayer2.onlineExtraInfo.Sensitivity = (JoypadSensitivity)sensitivity;
                 ZombieDeathQuota.World.ericPlayer2.onlineExtraInfo.UpIsUp = up_is_up;
             }
         }

@@ -59,7 +59,7 @@ namespace ZombieDeathQuota
 
         public bool omp_Paused;
         public bool UpIsUp;
-        public JoypadSensitivityOnlineMP Sensitivity;
+        public JoypadSensitivity Sensitivity;
         public bool RumbleOn;
         public int iMenuItem;
         public bool iMenuItemExitPressed_NeedConfirmNow;
@@ -72,7 +72,7 @@ namespace ZombieDeathQuota
         public DellaOnlineExtra()
         {
             UpIsUp = true;
-            Sensitivity = JoypadSensitivityOnlineMP.Medium;
+            Sensitivity = JoypadSensitivity.Medium;
             RumbleOn = false;
 
             //FOR TESTING
@@ -367,7 +367,7 @@ namespace ZombieDeathQuota
 
         internal void PauseMenu_IncreaseSensitivity(Dela players_character)
         {
-            if (Sensitivity != JoypadSensitivityOnlineMP.VeryHigh)
+            if (Sensitivity != JoypadSensitivity.VeryHigh)
             {
                 Sensitivity = Sensitivity + 1;
                 AudioManager.PlaySound_UIMoveSlider();
@@ -377,7 +377,7 @@ namespace ZombieDeathQuota
 
         internal void PauseMenu_DecreaseSensitivity(Dela players_character)
         {
-            if (Sensitivity != JoypadSensitivityOnlineMP.VeryLow)
+            if (Sensitivity != JoypadSensitivity.VeryLow)
             {
                 Sensitivity = Sensitivity - 1;
                 AudioManager.PlaySound_UIMoveSlider();
@@ -394,7 +394,7 @@ namespace ZombieDeathQuota
 
             PlayerIndex p = (PlayerIndex)players_character.GetThisPlayersJoypadIndex();
             PlayerOptionsByIndex.SetUpisUp(p, UpIsUp);
-            PlayerOptionsByIndex.SetSensitivity(p, (JoypadSensitivity)Sensitivity);
+            PlayerOptionsByIndex.SetSensitivity(p, Sensitivity);
         }
 
 
