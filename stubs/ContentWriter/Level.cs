@@ -50,7 +50,7 @@ namespace ContentWriter
 		const int SpawnStep = 6;
 
 		/// <summary>
-		/// The placement loops (world.cs) retry until they have placed their count on distinct spawns farther than 31
+		/// The placement loops (World.cs) retry until they have placed their count on distinct spawns farther than 31
 		/// (zombies) or 40 (pickups) cells in XZ from the player, or from both online spawn points; the most at once is
 		/// the test level's 100 zombies. Checked below for every pair of start points at the larger distance.
 		/// </summary>
