@@ -20,7 +20,6 @@ namespace LanmeLin
                 if (GeneralMathsHelpers.AreEqual(lastTargetValue, targetValue)) { return currentValue; }  // If targets are the same requesting a smoothing value is pointless.
                 // Smoother implementation.
                 float toReturn = lastTargetValue + ((targetValue - lastTargetValue) * GeneralMathsHelpers.SmoothStepValidated(lastTargetValue, targetValue, currentValue));
-                GeneralMathsHelpers.SmoothStepValidated(lastTargetValue, targetValue, currentValue);
                 return toReturn;
             }
         }

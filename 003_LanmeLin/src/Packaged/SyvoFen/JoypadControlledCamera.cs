@@ -73,7 +73,7 @@ public class JoypadControlledCamera {
   }
   
   public JoypadControlledCamera() {
-    this.fov = (float)0.7853982;
+    this.fov = MathHelper.PiOver4;
     this.aspectRatio = (float)1.7777778;
     this.nearPlane = (float)0.1;
     this.farPlane = (float)1050.0;
@@ -335,7 +335,7 @@ public void GetAxes(out Matrix mat) {
   {
     GamePadState gamePadState = GamePad.GetState(PlayerIndex.One);
 
-    float speed = (float)0.075f;
+    float speed = 0.075f;
 
     orbit_distance -= gamePadState.ThumbSticks.Left.Y * 0.5f;
     orbit_heading  += gamePadState.ThumbSticks.Right.X * speed;
