@@ -1,3 +1,4 @@
+using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Content;
@@ -714,14 +715,14 @@ namespace LanmeLin
 
             Vector3 majorAxis = new Vector3(0, 1, 0);
 
-            if (dirBackward.X < 0.0001f && dirBackward.Z < 0.0001f)
+            if (Math.Abs(dirBackward.X) < 0.0001f && Math.Abs(dirBackward.Z) < 0.0001f)
             {
                 majorAxis = new Vector3(0, 0, 1);
                 majorAxis = new Vector3(1, 0, 0);
             }
 
-            if (dirBackward.Y < 0.0001f && dirBackward.X < 0.0001f) { majorAxis = new Vector3(1, 1, 1); }
-            if (dirBackward.Y < 0.0001f && dirBackward.Z < 0.0001f) { majorAxis = new Vector3(1, 1, 1); }
+            if (Math.Abs(dirBackward.Y) < 0.0001f && Math.Abs(dirBackward.X) < 0.0001f) { majorAxis = new Vector3(1, 1, 1); }
+            if (Math.Abs(dirBackward.Y) < 0.0001f && Math.Abs(dirBackward.Z) < 0.0001f) { majorAxis = new Vector3(1, 1, 1); }
 
             Matrix m = Matrix.CreateScale(1, 1, len) * Matrix.CreateWorld(fromPos, dirBackward, majorAxis);
             return m;
