@@ -77,7 +77,7 @@ namespace LanmeLin
             VertexPositionColor v4 = new VertexPositionColor(pos + new Vector3(size, y, size), colour);
 
             AddPoly(v1, v2, v3);
-            AddPoly(v2, v1, v3);
+            AddPoly(v2, v4, v3);
 
         }
 
