@@ -1,5 +1,6 @@
 namespace ZombieDeathQuota.Tests.LanmeLin
 {
+    using global::LanmeLin;
     using Microsoft.Xna.Framework;
     using Xunit;
     using M = global::LanmeLin.GeneralMathsHelpers;
@@ -110,6 +111,25 @@ namespace ZombieDeathQuota.Tests.LanmeLin
             v = new Vector3(0.0005f, 0, 0);
             Assert.False(M.SafeNormalize(ref v, Vector3.Up));
             Assert.Equal(Vector3.Up, v);
+        }
+
+        [Fact]
+        public void TransformAxesLeavesItsInputsAsTheyWere()
+        {
+            var parent = new Axes3D();
+            parent.SetPosition(1, 0, 0);
+            var child = new Axes3D();
+            child.SetPosition(0, 2, 0);
+
+            Axes3D.TransformAxes(out Axes3D world, ref parent, ref child);
+
+            Assert.Equal(new Vector3(1, 2, 0), world.GetPosition());
+            Assert.Equal(new Vector3(1, 0, 0), parent.GetPosition());
+
+            Axes3DStruct.TransformAxes(out world, ref parent, ref child);   // its twin
+
+            Assert.Equal(new Vector3(1, 2, 0), world.GetPosition());
+            Assert.Equal(new Vector3(1, 0, 0), parent.GetPosition());
         }
 
         static void AssertNear(Vector2 expected, Vector2 actual)

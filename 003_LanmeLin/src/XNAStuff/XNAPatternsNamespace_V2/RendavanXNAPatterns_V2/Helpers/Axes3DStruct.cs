@@ -293,7 +293,8 @@ namespace LanmeLin
 
     public static void TransformAxes(out Axes3D result, ref Axes3D axes1, ref Axes3D axes2)
     {
-      result = axes1;
+      result = new Axes3D();
+      result.SetAxes(axes1);
       result.TransformBy(ref axes2);
     }
 
