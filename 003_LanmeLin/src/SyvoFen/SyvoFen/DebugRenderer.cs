@@ -247,7 +247,7 @@ namespace LanmeLin
 
         public static void AddLinePermanently(Vector3 startPos, Vector3 endPos, Color colour)
         {
-            AddLine(startPos, endPos, colour, -99);
+            AddLine(startPos, endPos, colour, DebugRendererPrimitive.PermanentDummyValue);
         }
 
         public static void AddArrow(Vector3 startPos, Vector3 endPos, Color colour, int numFramesToRender)
@@ -273,7 +273,7 @@ namespace LanmeLin
 
         public static void AddArrowPermanently(Vector3 startPos, Vector3 endPos, Color colour)
         {
-            AddArrow(startPos, endPos, colour, -99);
+            AddArrow(startPos, endPos, colour, DebugRendererPrimitive.PermanentDummyValue);
         }
 
         public static void AddArrow(Vector3 startPos, float rotation, Color col, int numFramesToRender)
@@ -298,7 +298,7 @@ namespace LanmeLin
 
         public static void AddArrowPermanently(Vector3 startPos, float rotation, Color colour)
         {
-            AddArrow(startPos, rotation, colour, -99);
+            AddArrow(startPos, rotation, colour, DebugRendererPrimitive.PermanentDummyValue);
         }
 
         public static void AddBone(Matrix bone, float length, Color colour, int numFramesToRender)
@@ -325,7 +325,7 @@ namespace LanmeLin
 
         public static void AddBonePermanently(Matrix bone, float length, Color colour)
         {
-            AddBone(bone, length, colour, -99);
+            AddBone(bone, length, colour, DebugRendererPrimitive.PermanentDummyValue);
         }
 
         public static void AddBoneSingleLine(Matrix bone, float length, Color colour, int numFramesToRender)
@@ -348,7 +348,7 @@ namespace LanmeLin
 
         public static void AddBoneSingleLinePermanently(Matrix bone, float length, Color colour)
         {
-            AddBoneSingleLine(bone, length, colour, -99);
+            AddBoneSingleLine(bone, length, colour, DebugRendererPrimitive.PermanentDummyValue);
         }
 
         public static void AddSphere(Vector3 centre, float diameter, Color colour, int numFramesToRender)
@@ -374,12 +374,12 @@ namespace LanmeLin
 
         public static void AddSpherePermanently(float xx, float zz)
         {
-            AddSphere(new Vector3(xx, 0, zz), 0.3f, Color.White, -99);
+            AddSphere(new Vector3(xx, 0, zz), 0.3f, Color.White, DebugRendererPrimitive.PermanentDummyValue);
         }
 
         public static void AddSpherePermanently(Vector3 centre, float diameter, Color colour)
         {
-            AddSphere(centre, diameter, colour, -99);
+            AddSphere(centre, diameter, colour, DebugRendererPrimitive.PermanentDummyValue);
         }
 
 
@@ -411,7 +411,7 @@ namespace LanmeLin
 
         public static void AddCapsulePermanently(Vector3 point1, Vector3 point2, float diameter, Color colour)
         {
-            AddCapsule(point1, point2, diameter, colour, -99);
+            AddCapsule(point1, point2, diameter, colour, DebugRendererPrimitive.PermanentDummyValue);
         }
 
         public static void AddCircle(Vector3 centre, float diameter, Color colour, int numFramesToRender)
@@ -439,7 +439,7 @@ namespace LanmeLin
 
         public static void AddCirclePermanently(Vector3 centre, float diameter, Color colour)
         {
-            AddCircle(centre, diameter, colour, -99);
+            AddCircle(centre, diameter, colour, DebugRendererPrimitive.PermanentDummyValue);
         }
 
         public static void AddPlane(Vector3 centre, Matrix orientation, float width_xz, Color colour, int numFramesToRender)
@@ -466,7 +466,7 @@ namespace LanmeLin
 
         public static void AddPlanePermanently(Vector3 centre, Matrix orientation, float width_xz, Color colour)
         {
-            AddPlane(centre, orientation, width_xz, colour, -99);
+            AddPlane(centre, orientation, width_xz, colour, DebugRendererPrimitive.PermanentDummyValue);
         }
 
         public static void AddPlaneXZ(Vector3 centre, float widthSquare, Color colour, int numFramesToRender)
@@ -492,7 +492,7 @@ namespace LanmeLin
 
         public static void AddPlaneXZPermanently(Vector3 centre, float widthSquare, Color colour)
         {
-            AddPlaneXZ(centre, widthSquare, colour, -99);
+            AddPlaneXZ(centre, widthSquare, colour, DebugRendererPrimitive.PermanentDummyValue);
         }
 
 
@@ -522,7 +522,7 @@ namespace LanmeLin
 
         public static void AddPlaneXYPermanently(Vector3 centre, float widthSquare, Color colour)
         {
-            AddPlaneXY(centre, widthSquare, colour, -99);
+            AddPlaneXY(centre, widthSquare, colour, DebugRendererPrimitive.PermanentDummyValue);
         }
 
         public static void AddPlaneZY(Vector3 centre, float widthSquare, Color colour, int numFramesToRender)
@@ -551,7 +551,7 @@ namespace LanmeLin
 
         public static void AddPlaneZYPermanently(Vector3 centre, float widthSquare, Color colour)
         {
-            AddPlaneZY(centre, widthSquare, colour, -99);
+            AddPlaneZY(centre, widthSquare, colour, DebugRendererPrimitive.PermanentDummyValue);
         }
 
         public static void AddBox(Vector3 centre, Matrix orientation, Vector3 dimensionsXYZ, Color colour, int numFramesToRender)
@@ -585,7 +585,7 @@ namespace LanmeLin
 
         public static void AddBoxPermanently(Vector3 centre, Matrix orientation, Vector3 dimensionsXYZ, Color colour)
         {
-            AddBox(centre, orientation, dimensionsXYZ, colour, -99);
+            AddBox(centre, orientation, dimensionsXYZ, colour, DebugRendererPrimitive.PermanentDummyValue);
         }
 
         public static void AddBoxAxisAligned(Vector3 centre, Vector3 dimensionsXYZ, Color colour, int numFramesToRender)
@@ -610,7 +610,7 @@ namespace LanmeLin
 
         public static void AddBoxAxisAlignedPermanently(Vector3 centre, Vector3 dimensionsXYZ, Color colour)
         {
-            AddBox(centre, Matrix.Identity, dimensionsXYZ, colour, -99);
+            AddBox(centre, Matrix.Identity, dimensionsXYZ, colour, DebugRendererPrimitive.PermanentDummyValue);
         }
 
         public static void AddAxes(Matrix orientation, Vector3 dimensionsXYZ, int numFramesToRender)
@@ -638,7 +638,7 @@ namespace LanmeLin
 
         public static void AddAxesPermanently(Matrix orientation, Vector3 dimensionsXYZ)
         {
-            AddAxes(orientation, dimensionsXYZ, -99);
+            AddAxes(orientation, dimensionsXYZ, DebugRendererPrimitive.PermanentDummyValue);
         }
 
         public static void AddAxes(Matrix orientation, Vector3 dimensionsXYZ, Color colour, int numFramesToRender)
@@ -666,7 +666,7 @@ namespace LanmeLin
 
         public static void AddAxesPermanently(Matrix orientation, Vector3 dimensionsXYZ, Color colour)
         {
-            AddAxes(orientation, dimensionsXYZ, colour, -99);
+            AddAxes(orientation, dimensionsXYZ, colour, DebugRendererPrimitive.PermanentDummyValue);
         }
 
         public static void AddFrustum(Matrix viewProjectionMatrix, Color colour, int numFramesToRender)
@@ -702,7 +702,7 @@ namespace LanmeLin
 
         public static void AddFrustumPermanently(Matrix viewProjectionMatrix, Color colour)
         {
-            AddFrustum(viewProjectionMatrix, colour, -99);
+            AddFrustum(viewProjectionMatrix, colour, DebugRendererPrimitive.PermanentDummyValue);
         }
 
         static Matrix RotateAndScaleZOnto(Vector3 fromPos, Vector3 toPos)
