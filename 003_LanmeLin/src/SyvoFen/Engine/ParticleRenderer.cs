@@ -259,6 +259,8 @@ namespace LanmeLin
 
         public void AddPolygon(Vector3 pos, Vector3 headingPitchBank, float scale, float width, float height, Color colour)
         {
+            if (indexNextVertexToWrite >= MaxNumberOfVertices)
+                return;
             ParticleBuffer poly = new ParticleBuffer(pos, headingPitchBank, new Vector3(scale, scale, scale));
             poly.colour = colour;
             poly.SetAnim(8);
@@ -269,6 +271,8 @@ namespace LanmeLin
 
         public void AddPolygon(Vector3 pos, Vector3 headingPitchBank, float scale, float width, float height, Color colour, int iAnimCell, int iGradientCell)
         {
+            if (indexNextVertexToWrite >= MaxNumberOfVertices)
+                return;
             ParticleBuffer poly = new ParticleBuffer(pos, headingPitchBank, new Vector3(width * scale, height * scale, scale));
             poly.colour = colour;
             poly.SetAnim(iAnimCell, 0, iGradientCell, 0);
@@ -279,6 +283,8 @@ namespace LanmeLin
 
         public void AddPolygon(Vector3 pos, Vector3 headingPitchBank, float scale, float width, float height, Color colour, int iAnimCell, int iGradientCell, float offsetY)
         {
+            if (indexNextVertexToWrite >= MaxNumberOfVertices)
+                return;
             ParticleBuffer poly = new ParticleBuffer(pos, headingPitchBank, new Vector3(width * scale, height * scale, scale));
             poly.colour = colour;
             poly.SetAnim(iAnimCell, 0, iGradientCell, 0);
@@ -290,6 +296,8 @@ namespace LanmeLin
 
         public void AddPolygon(Vector3 pos, Vector3 headingPitchBank, float scale, float width, float height, Color colour, int iAnimCell, int iGradientCell, float offsetY, float colourBrightness)
         {
+            if (indexNextVertexToWrite >= MaxNumberOfVertices)
+                return;
             ParticleBuffer poly = new ParticleBuffer(pos, headingPitchBank, new Vector3(width * scale, height * scale, scale));
             poly.colour = colour;
             poly.SetAnim(iAnimCell, 0, iGradientCell, 0);
@@ -302,6 +310,8 @@ namespace LanmeLin
 
         public void AddPolygon(Vector3 pos, Vector3 headingPitchBank, float scale, float width, float height, Color colour, int iAnimCell, int iGradientCell, float offsetY, float colourBrightness, float alphaMultiply)
         {
+            if (indexNextVertexToWrite >= MaxNumberOfVertices)
+                return;
             ParticleBuffer poly = new ParticleBuffer(pos, headingPitchBank, new Vector3(width * scale, height * scale, scale));
             poly.colour = colour;
             poly.SetAnim(iAnimCell, 0, iGradientCell, 0);

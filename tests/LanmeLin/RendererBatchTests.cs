@@ -1,0 +1,42 @@
+namespace ZombieDeathQuota.Tests.LanmeLin
+{
+    using System;
+    using global::LanmeLin;
+    using Microsoft.Xna.Framework;
+    using Xunit;
+
+    /// <summary>
+    /// What the particle renderer is given by emitters, as the example's sparks give it: its buffer and batches, before
+    /// anything is drawn. Particle's renderer is static: the tests of this class alone set it.
+    /// </summary>
+    public class RendererBatchTests
+    {
+        /// <summary>The example's spark: one particle each.</summary>
+        sealed class Spark : Particle
+        {
+            public override Vector3 Position { get { return Vector3.Zero; } }
+            public override Color Colour { get { return Color.Orange; } }
+            public override void SendToBeRendered() { polyRenderer.AddPolygon(Position, Vector3.Zero, 0.1f, 1f, 1f, Colour, 0, 0); }
+            protected override Emitter DefaultEmitter() { return null; }
+        }
+
+        static Emitter Emitting(int sparks)
+        {
+            var emitter = new ParticleProcessorEmitter();
+            for (int i = 0; i < sparks; i++) emitter.AddParticle(new Spark());
+            return emitter;
+        }
+
+        [Fact]
+        public void AnEmitterWithMoreParticlesThanTheBufferHoldsDrawsThoseThatFit()
+        {
+            var particles = new ParticleRenderer();
+            Particle.ConnectToRenderer(particles);
+
+            Emitting(600).SendToRenderer(particles);
+            particles.StartNewBatch();                                 // ends the emitter's batch
+
+            Assert.Equal(500, particles.listOfBatches.active.First.Value.numPrimitives);
+        }
+    }
+}
