@@ -1,13 +1,15 @@
 namespace ZombieDeathQuota.Tests.LanmeLin
 {
     using System;
+    using System.Linq;
     using global::LanmeLin;
     using Microsoft.Xna.Framework;
     using Xunit;
 
     /// <summary>
-    /// What the particle renderer is given by emitters, as the example's sparks give it: its buffer and batches, before
-    /// anything is drawn. Particle's renderer is static: the tests of this class alone set it.
+    /// What the particle renderer is given by emitters, as the example's sparks give it, and the primitive renderer by
+    /// its caller: their buffers and batches, before anything is drawn. Particle's renderer is static: the tests of this
+    /// class alone set it.
     /// </summary>
     public class RendererBatchTests
     {
@@ -37,6 +39,35 @@ namespace ZombieDeathQuota.Tests.LanmeLin
             particles.StartNewBatch();                                 // ends the emitter's batch
 
             Assert.Equal(500, particles.listOfBatches.active.First.Value.numPrimitives);
+        }
+
+        [Fact]
+        public void EmittersPastAFullBufferDoNotDrawTheFirstEmittersParticlesAgain()
+        {
+            var particles = new ParticleRenderer();
+            Particle.ConnectToRenderer(particles);
+
+            foreach (Emitter emitter in new[] { Emitting(500), Emitting(1), Emitting(1) })
+            {
+                emitter.SendToRenderer(particles);
+            }
+            particles.StartNewBatch();
+
+            Assert.Equal(new[] { 500, 0 }, particles.listOfBatches.active.Select(b => b.numPrimitives));
+        }
+
+        [Fact]
+        public void ABatchStartedAfterAnEmptyOneHoldsOnlyItsOwnPrimitives()
+        {
+            var primitives = new PrimitiveRenderer();
+            primitives.StartNewBatch(PrimitiveRendererType.Line);
+            primitives.AddLine(Vector3.Zero, Vector3.One, Color.White);
+            primitives.StartNewBatch(PrimitiveRendererType.Quadrilateral);   // nothing added to it
+            primitives.StartNewBatch(PrimitiveRendererType.Line);
+            primitives.AddLine(Vector3.Zero, Vector3.Up, Color.White);
+            primitives.StartNewBatch(PrimitiveRendererType.Line);
+
+            Assert.Equal(new[] { 1, 1, 0 }, primitives.listOfBatches.active.Select(b => b.numPrimitives));
         }
     }
 }

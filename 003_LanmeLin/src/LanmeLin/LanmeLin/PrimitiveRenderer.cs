@@ -1109,6 +1109,7 @@ namespace LanmeLin
             if (CurrentPrimitiveBatch != null && CurrentPrimitiveBatch.startIndex == indexNextVertexToWrite)
             {
                 CurrentPrimitiveBatch.ResetToNewInstance(primitiveType);
+                CurrentPrimitiveBatch.startIndex = indexNextVertexToWrite;
                 return;
             }
 

@@ -351,6 +351,7 @@ namespace LanmeLin
             if ((CurrentPrimitiveBatch != null) && (CurrentPrimitiveBatch.startIndex == indexNextVertexToWrite))
             {
                 CurrentPrimitiveBatch.ResetToNewInstance();
+                CurrentPrimitiveBatch.startIndex = indexNextVertexToWrite;
                 return;
             }
 
