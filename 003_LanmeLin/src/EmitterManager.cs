@@ -84,7 +84,7 @@ namespace LanmeLin
         {
             foreach ( var emitter in gfEmitters.linkedList )
             {
-                emitter.SendToRenderer( renderer );
+                emitter.SendToRenderer( polygonRenderer );
             }
         }
 

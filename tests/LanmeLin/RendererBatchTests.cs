@@ -57,6 +57,28 @@ namespace ZombieDeathQuota.Tests.LanmeLin
         }
 
         [Fact]
+        public void EmitterManagerSendsItsEmittersToTheRendererItIsGiven()
+        {
+            var particles = new ParticleRenderer();
+            Particle.ConnectToRenderer(particles);
+            EmitterManager.ConnectToRenderer(new ParticleRenderer());
+            Emitter emitter = Emitting(1);
+            EmitterManager.AddEmitter(emitter);
+            try
+            {
+                EmitterManager.SendToRenderer(particles);
+                particles.StartNewBatch();
+
+                Assert.Equal(new[] { 1, 0 }, particles.listOfBatches.active.Select(b => b.numPrimitives));
+            }
+            finally
+            {
+                EmitterManager.gfEmitters.Remove(EmitterManager.gfEmitters.linkedList.Find(emitter));
+                EmitterManager.ConnectToRenderer(null);
+            }
+        }
+
+        [Fact]
         public void ABatchStartedAfterAnEmptyOneHoldsOnlyItsOwnPrimitives()
         {
             var primitives = new PrimitiveRenderer();
