@@ -2,6 +2,7 @@ namespace ZombieDeathQuota.Tests.LanmeLin
 {
     using System;
     using System.Linq;
+    using System.Reflection;
     using global::LanmeLin;
     using Microsoft.Xna.Framework;
     using Xunit;
@@ -76,6 +77,20 @@ namespace ZombieDeathQuota.Tests.LanmeLin
                 EmitterManager.gfEmitters.Remove(EmitterManager.gfEmitters.linkedList.Find(emitter));
                 EmitterManager.ConnectToRenderer(null);
             }
+        }
+
+        [Fact]
+        public void TheSimplestAddPolygonSizesTheParticleByWidthAndHeightAsTheOthersDo()
+        {
+            var particles = new ParticleRenderer();
+            particles.StartNewBatch();
+            particles.AddPolygon(Vector3.Zero, Vector3.Zero, 0.5f, 2f, 1f, Color.White);
+            particles.AddPolygon(Vector3.Zero, Vector3.Zero, 0.5f, 2f, 1f, Color.White, 0, 0);
+
+            // what DrawBatches hands the GPU: the placeholder effect draws every particle alike, so it is read here
+            var buffer = (ParticleBuffer[])typeof(ParticleRenderer).GetField("polygonBuffer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(particles);
+            Assert.Equal(new Vector3(1f, 0.5f, 0.5f), buffer[1].scaleXYZ);
+            Assert.Equal(buffer[1].scaleXYZ, buffer[0].scaleXYZ);
         }
 
         [Fact]

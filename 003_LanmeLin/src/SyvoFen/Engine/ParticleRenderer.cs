@@ -261,7 +261,7 @@ namespace LanmeLin
         {
             if (indexNextVertexToWrite >= MaxNumberOfVertices)
                 return;
-            ParticleBuffer poly = new ParticleBuffer(pos, headingPitchBank, new Vector3(scale, scale, scale));
+            ParticleBuffer poly = new ParticleBuffer(pos, headingPitchBank, new Vector3(width * scale, height * scale, scale));
             poly.colour = colour;
             poly.SetAnim(8);
 
