@@ -103,6 +103,14 @@ namespace ZombieDeathQuota.Tests.LanmeLin
         }
 
         [Fact]
+        public void CheapStateSorterGivesAValueTheStateOfTheBoundsItIsBetween()
+        {
+            int[] values = { 5, 10, 19, 20, 35, 40 };
+            Assert.Equal(new[] { CheapStates.NotSet, CheapStates.state_A, CheapStates.state_A, CheapStates.state_B, CheapStates.state_C, CheapStates.NotSet },
+                         Array.ConvertAll(values, v => CheapStateSorter.FindState(v, 10, 20, 30, 40)));
+        }
+
+        [Fact]
         public void BlendFloatStepsTowardsItsTargetAndSnapsOnArrival()
         {
             var b = new BlendFloat(0f);

@@ -40,9 +40,9 @@ namespace LanmeLin
             // Check state is A.
             if (valueToCheck >= A_lowerBound && valueToCheck < B_lowerBound) { return CheapStates.state_A; }
             // Check state is B.
-            else if (valueToCheck < C_lowerBound) { return CheapStates.state_B; }
+            else if (valueToCheck >= B_lowerBound && valueToCheck < C_lowerBound) { return CheapStates.state_B; }
             // Check state is C.
-            else if (valueToCheck < D_lowerBound) { return CheapStates.state_C; }
+            else if (valueToCheck >= C_lowerBound && valueToCheck < D_lowerBound) { return CheapStates.state_C; }
             return CheapStates.NotSet;
         }
     }
