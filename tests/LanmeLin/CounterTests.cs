@@ -214,6 +214,7 @@ namespace ZombieDeathQuota.Tests.LanmeLin
             Assert.True(t.IsBeforeTime(0.6f));
             Assert.True(t.IsWithinRange(0.5f, 1));
             Assert.False(t.IsWithinRange(0.6f, 1));
+            Assert.True(t.IsWithinRange(0.25f, 0.5f) && !t.IsWithinRange(0.25f, 0.45f));
             Assert.True(t.IsWithinRange(8, 8) && !t.IsWithinRange(9, 20));
             Assert.True(t.IsPastFrame(7) && !t.IsPastFrame(8));
             Assert.True(t.IsBeforeFrame(9) && !t.IsBeforeFrame(8));

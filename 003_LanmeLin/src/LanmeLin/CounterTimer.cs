@@ -256,7 +256,7 @@ namespace LanmeLin
 		/// <param name="inclusiveMinTimeSeconds"></param>
 		/// <param name="inclusiveMaxTimeSeconds"></param>
 		/// <returns></returns>
-		public bool IsWithinRange(float inclusiveMinTimeSeconds, int inclusiveMaxTimeSeconds)
+		public bool IsWithinRange(float inclusiveMinTimeSeconds, float inclusiveMaxTimeSeconds)
 		{
 			if (countValue >= GetFrameFromTime(inclusiveMinTimeSeconds))
 			{
