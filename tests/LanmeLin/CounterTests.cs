@@ -103,6 +103,13 @@ namespace ZombieDeathQuota.Tests.LanmeLin
         }
 
         [Fact]
+        public void CycleFloatReverseTurnsBackAtEachEnd()
+        {
+            var reverse = new CycleFloat(0f, 1f, 0.5f, LoopType.Reverse);
+            Assert.Equal(new[] { 0.5f, 1f, 0.5f, 0f, 0.5f }, Run(ref reverse, 5));
+        }
+
+        [Fact]
         public void CheapStateSorterGivesAValueTheStateOfTheBoundsItIsBetween()
         {
             int[] values = { 5, 10, 19, 20, 35, 40 };
