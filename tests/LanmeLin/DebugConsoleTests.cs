@@ -216,6 +216,21 @@ namespace ZombieDeathQuota.Tests.LanmeLin
         }
 
         [Fact]
+        public void RevertGivesBackTheInitialColourAfterTheModeWasToggled()
+        {
+            Vector4 colour = default;
+            Vector4 initial = ColourHelpers.HSVToRGB(new Vector4(0.55f, 0.8f, 1f, 1f));
+            ConsoleCaller.Play(harness, saveFolder, game =>
+            {
+                game.EachFrame = () => colour = DebugConsole.GetColourVariable("ToggledColour", 0.55f, 0.8f, 1f, 1f);
+                // Enter edits the colour: Up raises the hue, 1 toggles HSV to RGB (the same colour); R after Enter reverts
+                game.Press(Keys.Space).LastVariable().Press(Keys.Enter, Keys.Up, Keys.D1, Keys.Enter)
+                    .Then(() => Assert.NotEqual(initial, colour))
+                    .Press(Keys.R, Keys.Space).Then(() => Assert.Equal(initial, colour));
+            });
+        }
+
+        [Fact]
         public void TakeScreenshotSavesTheBackBufferAsAPng()
         {
             string folder = Path.Combine(saveFolder, "Screenshots");

@@ -833,11 +833,13 @@ namespace LanmeLin
             {
                 // You're currently in HSV mode so convert to RGB.
                 vec4VariableValue = ColourHelpers.HSVToRGB(vec4VariableValue);
+                vec4VariableInitialValue = ColourHelpers.HSVToRGB(vec4VariableInitialValue);
                 isInHSVMode = false;
             }
             else
             {
                 vec4VariableValue = ColourHelpers.RGBToHSV(vec4VariableValue);
+                vec4VariableInitialValue = ColourHelpers.RGBToHSV(vec4VariableInitialValue);
                 isInHSVMode = true;
             }
 
