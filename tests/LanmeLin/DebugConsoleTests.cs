@@ -231,6 +231,39 @@ namespace ZombieDeathQuota.Tests.LanmeLin
         }
 
         [Fact]
+        public void AColourTheConsoleChangedComesBackWhenItsSaveIsLoaded()
+        {
+            Vector4 colour = default, edited = default;
+            Vector4 initial = ColourHelpers.HSVToRGB(new Vector4(0.55f, 0.8f, 1f, 1f));
+            Action caller = () => colour = DebugConsole.GetColourVariable("SavedColour", 0.55f, 0.8f, 1f, 1f);
+            string saveA = Path.Combine(saveFolder, "A"), saveB = Path.Combine(saveFolder, "B");
+
+            // saved under A: the hue raised, in RGB mode
+            ConsoleCaller.Play(harness, saveA, game =>
+            {
+                game.EachFrame = caller;
+                game.Press(Keys.Space).LastVariable().Press(Keys.Enter, Keys.Up, Keys.Up, Keys.D1, Keys.Enter, Keys.Space)
+                    .Then(() => edited = colour);
+            });
+
+            // under B: back in HSV mode and reverted
+            ConsoleCaller.Play(harness, saveB, game =>
+            {
+                game.EachFrame = caller;
+                game.Press(Keys.Space).LastVariable().Press(Keys.Enter, Keys.D1, Keys.Enter, Keys.R, Keys.Space)
+                    .Then(() => Assert.Equal(initial, colour));
+            });
+
+            // loading A's brings it back, and R still reverts it
+            ConsoleCaller.Play(harness, saveA, game =>
+            {
+                game.EachFrame = caller;
+                game.Then(() => Assert.Equal(edited, colour))
+                    .Press(Keys.Space).LastVariable().Press(Keys.R, Keys.Space).Then(() => Assert.Equal(initial, colour));
+            });
+        }
+
+        [Fact]
         public void TakeScreenshotSavesTheBackBufferAsAPng()
         {
             string folder = Path.Combine(saveFolder, "Screenshots");

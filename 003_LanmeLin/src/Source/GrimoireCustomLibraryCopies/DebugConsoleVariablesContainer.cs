@@ -1142,6 +1142,11 @@ namespace LanmeLin
                 DebugConsoleVariable variable = this.ItemList[ItemDictionary[nameOfVariable]];
                 variable.FloatVariableValue = loadedVariable.FloatVariableValue;
                 variable.IntVariableValue = loadedVariable.IntVariableValue;
+                if (variable.isInHSVMode != loadedVariable.isInHSVMode)
+                {
+                    variable.Colour_ToggleHSVRGBModeAndConvert();
+                }
+                variable.vec4VariableValue = loadedVariable.vec4VariableValue;
                 this.ItemList[ItemDictionary[nameOfVariable]] = variable;
             }
             else
