@@ -264,6 +264,16 @@ namespace ZombieDeathQuota.Tests.LanmeLin
         }
 
         [Fact]
+        public void AGraphSetUpFromOneYValueIsFlatAtThatValue()
+        {
+            harness.OnGameThread(() =>
+            {
+                DebugConsole.GetGraphVariable_SetupGX01Y11_OnlyYValues("FlatGraph", 0.5f);
+                Assert.Equal(0.5f, DebugConsole.GetGraphVariable("FlatGraph", 0.25f));
+            });
+        }
+
+        [Fact]
         public void TakeScreenshotSavesTheBackBufferAsAPng()
         {
             string folder = Path.Combine(saveFolder, "Screenshots");

@@ -611,8 +611,7 @@ namespace LanmeLin
 			float[] graphPoints = new float[graphPointArrayLength];
 			if (YValues.Length == 1)
 			{
-				graphPoints[0] = 0.0f;
-				graphPoints[1] = YValues[0];
+				graphPoints = new float[] { 0.0f, YValues[0], 1.0f, YValues[0] };
 				VariablesContainer.GraphVariable_Setup(Name, graphPoints);
 				return;
 			}
