@@ -274,6 +274,33 @@ namespace ZombieDeathQuota.Tests.LanmeLin
         }
 
         [Fact]
+        public void AGraphSetUpFromACurveShowsItsLowestKey()
+        {
+            Color[] backBuffer = null;
+            ConsoleCaller.Play(harness, saveFolder, game =>
+            {
+                harness.OnGameThread(() =>
+                {
+                    Curve curve = new Curve();
+                    curve.Keys.Add(new CurveKey(0f, 0.5f));
+                    curve.Keys.Add(new CurveKey(1f, 1f));
+                    DebugConsole.GetGraphVariable_Setup("CurveGraph", curve);
+                });
+                game.Press(Keys.Space).LastVariable();
+                game.OnDraw = () =>
+                {
+                    GraphicsDevice device = harness.Game.GraphicsDevice;
+                    backBuffer = new Color[device.PresentationParameters.BackBufferWidth * device.PresentationParameters.BackBufferHeight];
+                    device.GetBackBufferData(backBuffer);
+                    game.OnDraw = () => { };
+                };
+                game.Press(Keys.Space);
+            });
+            // the selected variable's graph is drawn, with its selected key (the first, the lowest) as a red dot
+            Assert.Contains(backBuffer, pixel => pixel.R >= 250 && pixel.G < 100 && pixel.B < 100);
+        }
+
+        [Fact]
         public void TakeScreenshotSavesTheBackBufferAsAPng()
         {
             string folder = Path.Combine(saveFolder, "Screenshots");

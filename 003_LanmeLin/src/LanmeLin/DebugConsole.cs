@@ -730,8 +730,8 @@ namespace LanmeLin
 
 			// Add additional space to this...
 			float expansion = 1.2f;
-			float minYv2 = minY * expansion;
-			float maxYv2 = maxY * expansion;
+			float minYv2 = minY - Math.Abs(minY) * (expansion - 1.0f);
+			float maxYv2 = maxY + Math.Abs(maxY) * (expansion - 1.0f);
 
 			// Get range... Hence 'Points Gradient'...
 			float xRange = maxX - minX;
