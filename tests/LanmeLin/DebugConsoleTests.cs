@@ -2,6 +2,7 @@ namespace ZombieDeathQuota.Tests.LanmeLin
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.IO;
     using System.Linq;
     using System.Runtime.InteropServices;
@@ -298,6 +299,24 @@ namespace ZombieDeathQuota.Tests.LanmeLin
             });
             // the selected variable's graph is drawn, with its selected key (the first, the lowest) as a red dot
             Assert.Contains(backBuffer, pixel => pixel.R >= 250 && pixel.G < 100 && pixel.B < 100);
+        }
+
+        [Fact]
+        public void AGraphsInitialiserStringIsCSharpWhateverTheCulture()
+        {
+            Curve curve = new Curve();
+            curve.Keys.Add(new CurveKey(0.5f, 1000f));
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("CurveHelpers.CreateCurveFromString(CurveLoopType.Constant, CurveLoopType.Constant, "
+                    + "new CurveKey(0.50f, 1000.00f, 0.00f, 0.00f, CurveContinuity.Smooth));", CurveHelpers.CreateCurveInitialiserString(curve));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 #region Using Statements
+using System.Globalization;
 using Microsoft.Xna.Framework;
 #endregion
 
@@ -59,15 +60,15 @@ namespace LanmeLin
             result += "CurveLoopType.Constant";
             result += ", CurveLoopType.Constant";
             CurveKey key;
-            string roundTo = "N";
+            string roundTo = "F";
             for (int i = 0; i < count; i++)
             {
                 key = curve.Keys[i];
                 result += ", new CurveKey(";
-                result += key.Position.ToString(roundTo) + "f, ";
-                result += key.Value.ToString(roundTo) + "f, ";
-                result += key.TangentIn.ToString(roundTo) + "f, ";
-                result += key.TangentOut.ToString(roundTo) + "f, ";
+                result += key.Position.ToString(roundTo, CultureInfo.InvariantCulture) + "f, ";
+                result += key.Value.ToString(roundTo, CultureInfo.InvariantCulture) + "f, ";
+                result += key.TangentIn.ToString(roundTo, CultureInfo.InvariantCulture) + "f, ";
+                result += key.TangentOut.ToString(roundTo, CultureInfo.InvariantCulture) + "f, ";
                 if (key.Continuity == CurveContinuity.Smooth)
                 {
                     result += "CurveContinuity.Smooth)";
