@@ -450,7 +450,7 @@ namespace LanmeLin
 		/// <returns></returns>
 		public static Vector4 GetColourVariable(string Name, float hue, float saturation, float value, float alpha)
 		{
-			return VariablesContainer.UseDebugVariable(Name, DebugConsoleVariableType.HSVA, 
+			return VariablesContainer.UseDebugVariable(Name, DebugConsoleVariableType.Colour_HSV, 
 				new Vector4(hue, saturation, value, alpha), new Vector4(0.01f, 0.01f, 0.01f, 0.01f), true);
 		}
 
@@ -466,7 +466,7 @@ namespace LanmeLin
 		public static Vector4 GetColourVariable(string Name, byte r, byte g, byte b, byte alpha)
 		{
 			Vector4 colour = new Vector4(r / 255.0f, g / 255.0f, b / 255.0f, alpha / 255.0f);
-			return VariablesContainer.UseDebugVariable(Name, DebugConsoleVariableType.HSVA, 
+			return VariablesContainer.UseDebugVariable(Name, DebugConsoleVariableType.Colour_HSV, 
 				colour, new Vector4(0.01f, 0.01f, 0.01f, 0.01f), false);
 		}
 
@@ -479,7 +479,7 @@ namespace LanmeLin
 		public static Vector4 GetColourVariable(string Name, Color rgbColour)
 		{
 			Vector4 colour = rgbColour.ToVector4();
-			return VariablesContainer.UseDebugVariable(Name, DebugConsoleVariableType.HSVA,
+			return VariablesContainer.UseDebugVariable(Name, DebugConsoleVariableType.Colour_HSV,
 				colour, new Vector4(0.01f, 0.01f, 0.01f, 0.01f), false);
 		}
 

@@ -36,7 +36,6 @@ namespace LanmeLin
 		Bool,
 		Graph,
 		Colour_HSV,
-		HSVA = Colour_HSV,		// the name GetColourVariable creates them with; the console draws and edits Colour_HSV
 	}
 
 	/// <summary>
