@@ -17,7 +17,7 @@ namespace LanmeLin
             int numberOfItemsInList = ItemList.Count;
             textPosition.Y += 23;
             Color textColour = Color.Black;
-            for (int i = itemIndexing - cursorPosInDisplay; i < numberOfItemsInList && i < 6 + itemIndexing - cursorPosInDisplay; i++)
+            for (int i = itemIndexing - cursorPosInDisplay; i < numberOfItemsInList && i < maxDisplayable + itemIndexing - cursorPosInDisplay; i++)
             {
                 if (itemIndexing == i)
                 {
@@ -101,7 +101,7 @@ namespace LanmeLin
             int numberOfItemsInList = ItemList.Count;
             textPosition.Y += 23;
             Color textColour;
-            for (int i = itemIndexing - cursorPosInDisplay; i < numberOfItemsInList && i < 6 + itemIndexing - cursorPosInDisplay; i++)
+            for (int i = itemIndexing - cursorPosInDisplay; i < numberOfItemsInList && i < maxDisplayable + itemIndexing - cursorPosInDisplay; i++)
             {
                 if (itemIndexing == i)
                 {

@@ -55,7 +55,7 @@ namespace LanmeLin
             panelCursorPos.Y += 23f;
             Color textColour = Color.Black;
             int startIndex_drawList = itemIndexing - cursorPosInDisplay;
-            for (int i = 0; i < 6 && startIndex_drawList < numCommands; i++, startIndex_drawList++)
+            for (int i = 0; i < maxDisplayable && startIndex_drawList < numCommands; i++, startIndex_drawList++)
             {
                 if (itemIndexing == startIndex_drawList) { textColour = DebugConsoleModeContainer.selectedTextColour; } else { textColour = DebugConsoleModeContainer.textColour; }
                 DebugConsoleOutputString output = ItemList[startIndex_drawList];

@@ -83,7 +83,7 @@ namespace LanmeLin
 
             Color colourToDrawIn = Color.Black;
             int itemIndex = itemIndexing - cursorPosInDisplay;
-            for (listIndex = 0; listIndex < 6 && itemIndex < listSize; listIndex++, itemIndex++)
+            for (listIndex = 0; listIndex < maxDisplayable && itemIndex < listSize; listIndex++, itemIndex++)
             {
                 if (itemIndexing == itemIndex)
                 {
