@@ -1,7 +1,7 @@
 namespace LanmeLin
 {
     /// <summary>
-    /// The bands a value falls into, as sorted by FakeInterface_CheapStateSorter.
+    /// The bands a value falls into, as sorted by CheapStateSorter.
     /// </summary>
     public enum CheapStates
     {
