@@ -293,9 +293,7 @@ namespace LanmeLin
 
     public static void TransformAxes(out Axes3D result, ref Axes3D axes1, ref Axes3D axes2)
     {
-      result = new Axes3D();
-      result.SetAxes(axes1);
-      result.TransformBy(ref axes2);
+      Axes3D.TransformAxes(out result, ref axes1, ref axes2);
     }
 
     public void PointInLocalCoords(ref Vector3 worldPoint, out Vector3 localPoint)
